@@ -1,0 +1,8 @@
+namespace CalleTia.ViewModels;
+
+public class AppShellViewModel : BaseViewModel
+{
+	public AppShellViewModel()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalleTia;
+
+public partial class DetailedObservationTabbedPage : ContentPage
+{
+	public DetailedObservationTabbedPage()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,17 @@
+using CalleTia.Configuration;
+using CalleTia.DataBase;
+
+namespace CalleTia.Views;
+public partial class DetailedHazardPage : ContentPage
+{
+	public DetailedHazardPage()
+	{
+		InitializeComponent();
+		SetUpLabels();
+	}
+
+    private void SetUpLabels()
+    {
+        DetailedHazards.Text = ConfigParam.GlossaryData.lbls.options[29].term;
+    }
+}
