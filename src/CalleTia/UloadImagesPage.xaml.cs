@@ -1,9 +1,7 @@
 using Mapsui.Tiling;
 using CalleTia.Configuration;
-using CalleTia.ViewModel;
 using System;
 using System.Collections.Generic;
-using CalleTia.Settings;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -12,7 +10,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
-using CalleTia.Consts;
 using CalleTia.Services;
 using Microsoft.Maui.Devices.Sensors;
 

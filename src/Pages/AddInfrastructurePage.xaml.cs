@@ -3,7 +3,6 @@ using CalleTia.Configuration;
 using CalleTia.Model;
 using CalleTia.Services;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Graphics.Skia;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
 using System;

@@ -1,5 +1,4 @@
 using CalleTia.Configuration;
-using CalleTia.Constants;
 using CalleTia.Model;
 using CalleTia.Services;
 using Application = Microsoft.Maui.Controls.Application;

@@ -3,7 +3,6 @@
 namespace CalleTia {
 	
 	
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.1.99.25")]
 	public partial class Resource {
 		
 		public partial class Color {

@@ -1,4 +1,3 @@
-using CalleTia.DrawingMap;
 using CalleTia.Model;
 using CalleTia.Services;
 
@@ -7,11 +6,9 @@ using Newtonsoft.Json;
 using System.Net.Http.Json;
 using System;
 using Mapsui.Extensions;
-using Mapsui.UI.Maui.Extensions;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using CalleTia.Utils;
 #if ANDROID
 
 using static Android.Provider.ContactsContract.CommonDataKinds;

@@ -1,5 +1,4 @@
 using CalleTia.Configuration;
-using CalleTia.DataBase;
 
 namespace CalleTia.Views;
 public partial class DetailedHazardPage : ContentPage

@@ -1,12 +1,8 @@
-using Microsoft.Toolkit.Mvvm.Messaging;
-using SkiaSharp.Views.Maui;
-using SkiaSharp.Views.Maui.Controls;
+using CommunityToolkit.Mvvm.Messaging;
 using static System.Net.Mime.MediaTypeNames;
-using Plugin.Media;
 using CalleTia.Model;
 using System.Reflection;
 using CalleTia.Services;
-using CalleTia.ViewModel;
 using BruTile.MbTiles;
 using BruTile.Wmsc;
 using BruTile.Predefined;

@@ -1,6 +1,6 @@
 using Microsoft.Maui.Controls;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using System;
 
 namespace CalleTia.ViewModels;
@@ -12,7 +12,7 @@ public partial class LogInPageViewModel : BaseViewModel
 	[ObservableProperty]
 	string password;
 
-	[ICommand]
+	[RelayCommand]
 	public async void Login()
 	{
 		await Shell.Current.GoToAsync($"//HomePage");

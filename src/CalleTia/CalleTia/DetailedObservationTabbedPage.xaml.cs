@@ -1,12 +1,9 @@
 using CalleTia.Configuration;
 using CalleTia.Model;
-using CalleTia.Pages.ObservationItemPage.Collection;
 using CalleTia.Services;
-using CalleTia.Utils;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
 using System.Net.Http;
-using static CalleTia.TempLayer.MethodDeclarationsFromObservation;
 
 namespace CalleTia;
 

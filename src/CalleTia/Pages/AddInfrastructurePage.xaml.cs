@@ -7,6 +7,59 @@ namespace CalleTia;
 
 public partial class AddInfrastructurePage : ContentPage
 {
+    // the chosen surface course (ds_surface_course id, 0 = not chosen) and the saved observation being edited
+    int CheckedSurface;
+    Guid? INFGuid = null;
+
+    string _landslidetxt = ConfigParam.GlossaryData.d_quantit_processes.options[3].term;
+    string _rockfalltxt = ConfigParam.GlossaryData.d_quantit_processes.options[12].term;
+    string _floodtxt = ConfigParam.GlossaryData.d_quantit_processes.options[16].term;
+    string _flashfloodtxt = ConfigParam.GlossaryData.d_quantit_processes.options[21].term;
+    string _traffictxt = ConfigParam.GlossaryData.lbls.options[8].term;
+    string _no_hazard = ConfigParam.GlossaryData.lbls_legend.options[7].term;
+    string _requiredfields = ConfigParam.GlossaryData.lbls.options[37].term;
+    string _requiredfieldsmissing = ConfigParam.GlossaryData.lbls.options[38].term;
+    string _btnok = ConfigParam.GlossaryData.btns.options[24].term;
+    string _removehazard = ConfigParam.GlossaryData.lbls.options[39].term;
+    string _removeConfirmation = ConfigParam.GlossaryData.dm_global.options[7].term;
+    string _yes = ConfigParam.GlossaryData.ds_yes_no.options[0].term;
+    string _no = ConfigParam.GlossaryData.ds_yes_no.options[1].term;
+    string _view = ConfigParam.GlossaryData.btns.options[25].term;
+    string _remove = ConfigParam.GlossaryData.btns.options[26].term;
+
+    public AddInfrastructurePage(object hguid = null, bool isEditForm = false)
+    {
+        InitializeComponent();
+
+        SetUpLabels();
+
+        AddCommands.IsVisible = !isEditForm;
+        EditCommands.IsVisible = isEditForm;
+
+        CheckedSurface = 0;
+
+        // edit a saved observation (hguid = its Guid), or come back to the one being recorded ("infrastructure-edit")
+        if (hguid != null || ConfigParam.NewObservationObject?.Infrastructure != null)
+        {
+            SetUpFieldsForEdit(hguid, isEditForm);
+            if (hguid != null && !hguid.Equals("infrastructure-edit"))
+            {
+                INFGuid = (Guid)hguid;
+            }
+        }
+        Title = ConfigParam.GlossaryData.lbls.options[9].term;
+
+        if (!isEditForm)
+        {
+            ListaSvihUnetih.IsVisible = true;
+            ListaHazarda();
+        }
+        else
+        {
+            ListaSvihUnetih.IsVisible = false;
+        }
+    }
+
     void AddInfrastructureToObject()
     {
         ConfigParam.NewObservationObject.Infrastructure = null;

@@ -1,8 +1,6 @@
 using CalleTia.Configuration;
-using CalleTia.Interfaces;
 using CalleTia.Model;
 using CalleTia.Services;
-using CalleTia.Utility;
 using CalleTia.Views;
 
 namespace CalleTia.Views;

@@ -287,4 +287,91 @@ public partial class AddLandslidePage : ContentPage
         if (!swLSscarp.IsToggled)
             eLSminScarp.Text = null;                // reset value to nil
     }
+
+    private void SetUpLabels()
+    {
+        lblLSdimensions.Text = GlossaryData.d_quantit_processes.options[4].term; //"Dimensions";
+        lblLSlength.Text = GlossaryData.d_quantit_processes.options[5].term; //"Length (m)";
+        lblLSwidth.Text = GlossaryData.d_quantit_processes.options[6].term; //"Width (m)";
+        lblLSdepth.Text = GlossaryData.d_quantit_processes.options[7].term; //"Depth (m)";
+        lblLSscarp.Text = GlossaryData.d_quantit_processes.options[8].term; //"Visible scarp";
+        lblLSminScarp.Text = GlossaryData.d_quantit_processes.options[9].term; //"Main scarp height (m)";
+        lblLSarea.Text = GlossaryData.d_quantit_processes.options[10].term; //"Area (m²)";
+        lblLSvolScarp.Text = GlossaryData.d_quantit_processes.options[11].term; //"Volume (m³)";
+        lblLSAppDateR.Text = GlossaryData.d_quantit_traf_infra.options[20].term; //"Remedial works done and date";
+        lblLSAppDateEUR.Text = GlossaryData.d_quantit_traf_infra.options[21].term; //"Remedial works cost";
+        lblLSfrequency.Text = GlossaryData.frequency; //"Frequency";
+        rbtnLSfrequency1.Text = GlossaryData.ds_freq.options[0].term;
+        rbtnLSfrequency2.Text = GlossaryData.ds_freq.options[1].term;
+        rbtnLSfrequency3.Text = GlossaryData.ds_freq.options[2].term;
+        lblLStrigger.Text = GlossaryData.landliside_trigger;
+        lblLStrigger1.Text = GlossaryData.dm_trig_lslide.options[0].term;
+        cbLStrigger1.ClassId = GlossaryData.dm_trig_lslide.options[0].id.ToString();
+        lblLStrigger2.Text = GlossaryData.dm_trig_lslide.options[1].term;
+        cbLStrigger2.ClassId = GlossaryData.dm_trig_lslide.options[1].id.ToString();
+        lblLStrigger3.Text = GlossaryData.dm_trig_lslide.options[2].term;
+        cbLStrigger3.ClassId = GlossaryData.dm_trig_lslide.options[2].id.ToString();
+        lblLStrigger4.Text = GlossaryData.dm_trig_lslide.options[3].term;
+        cbLStrigger4.ClassId = GlossaryData.dm_trig_lslide.options[3].id.ToString();
+        lblLStrigger5.Text = GlossaryData.dm_trig_lslide.options[4].term;
+        cbLStrigger5.ClassId = GlossaryData.dm_trig_lslide.options[4].id.ToString();
+        lblLSactivity.Text = GlossaryData.activity; //"Activity";
+        rbtnLSactive.Text = GlossaryData.ds_activity.options[0].term; //"Active";
+        rbtnLSdormhistoric.Text = GlossaryData.ds_activity.options[1].term; //"Dormant / Historic";
+        rbtnLSsuspremed.Text = GlossaryData.ds_activity.options[2].term; //"Suspended / Remedied";
+        btnUpdate.Text = GlossaryData.btns.options[17].term; //"Update";
+        lblErrorLength.Text = GlossaryData.lbls.options[17].term;
+        lblErrorWidth.Text = GlossaryData.lbls.options[17].term;
+        lblErrorArea.Text = GlossaryData.lbls.options[17].term;
+        lblErrorvolScarp.Text = GlossaryData.lbls.options[17].term;
+        lblErrorminScarp.Text = GlossaryData.lbls.options[17].term;
+        lblErrorTrigger.Text = GlossaryData.lbls.options[18].term;
+        lblErrorFrequency.Text = GlossaryData.lbls.options[19].term;
+        lblErrorActivity.Text = GlossaryData.lbls.options[19].term;
+    }
+
+    private async void UpdateLandslide_Clicked(object sender, EventArgs e)
+    {
+        resetErrorMessages();
+        if (RequiredFields())
+        {
+            EditLandslideToObject();
+            await Navigation.PopAsync();
+        }
+        else
+        {
+            await DisplayAlert(_requiredfields, _requiredfieldsmissing, _btnok);
+        }
+    }
+
+    //Update the stored landslide with the form values
+    private void EditLandslideToObject()
+    {
+        Landslide landslide = DbService.GetLandslide(LSGuid!.Value);
+        landslide.Length = Convert.ToDouble(eLSlength.Text);
+        landslide.Width = Convert.ToDouble(eLSwidth.Text);
+        landslide.Depth = string.IsNullOrEmpty(eLSdepth.Text) ? null : Convert.ToDouble(eLSdepth.Text);
+        landslide.Area = Convert.ToDouble(eLSarea.Text);
+        landslide.VisibleScarp = swLSscarp.IsToggled;
+        landslide.MainScarpHeight = string.IsNullOrEmpty(eLSminScarp.Text) ? null : Convert.ToDouble(eLSminScarp.Text);
+        landslide.Volume = string.IsNullOrEmpty(eLSvolScarp.Text) ? null : Convert.ToDouble(eLSvolScarp.Text);
+        landslide.Frequency = CheckedFrequency;
+        landslide.Activity = CheckedActivity;
+        landslide.RemedDate = eLSAppDateR.Text;
+        landslide.RemedCost = string.IsNullOrEmpty(eLSAppDateEUR.Text) ? null : Convert.ToInt32(eLSAppDateEUR.Text);
+        // Comma seperated values for multiple triggers
+        string tlist = string.Empty;
+        if (cbLStrigger1.IsChecked) tlist += cbLStrigger1.ClassId + ",";
+        if (cbLStrigger2.IsChecked) tlist += cbLStrigger2.ClassId + ",";
+        if (cbLStrigger3.IsChecked) tlist += cbLStrigger3.ClassId + ",";
+        if (cbLStrigger4.IsChecked) tlist += cbLStrigger4.ClassId + ",";
+        if (cbLStrigger5.IsChecked) tlist += cbLStrigger5.ClassId + ",";
+        landslide.LandslideTrigger = tlist.Length > 0 ? tlist.Remove(tlist.Length - 1, 1) : tlist;
+
+        if (LSGuid.HasValue)
+        {
+            landslide.Landslide_uuid = LSGuid.Value;
+            DbService.UpdateLandslide(landslide);
+        }
+    }
 }

@@ -1,7 +1,6 @@
 using CalleTia.Configuration;
 using CalleTia.Model;
 using CalleTia.Services;
-using Microsoft.Maui.Controls.Platform;
 
 namespace CalleTia;
 

@@ -17,6 +17,7 @@ namespace CalleTia
             editButton.SetBinding(Button.TextProperty, "Glossary.btns.options[5].term");
             editButton.SetBinding(VisualElement.IsVisibleProperty, nameof(Landslide.IsEditBtnVisible));
             editButton.SetBinding(Button.CommandParameterProperty, nameof(Landslide.Landslide_uuid));
+            editButton.Clicked += EditLandslide_Clicked;
             section.Children.Add(editButton);
 
             var dimensionsLabel = new Label();

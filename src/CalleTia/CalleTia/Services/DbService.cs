@@ -224,6 +224,8 @@ namespace CalleTia.Services
                 HelpItemObservation h = new HelpItemObservation();  
                 h.wgsPointX = item.Lon.ToString();
                 h.wgsPointY = item.Lat.ToString(); 
+                h.geolocationUuId = item.Geolocation_uuid;
+                h.location = item.Location;
                 _list.Add(h);
             }
             return _list;
@@ -495,7 +497,7 @@ namespace CalleTia.Services
                 //3. sending multimedia via http post method
                 List<Multimedija> _listMM = GetMultimedija(_geolocation.Geolocation_uuid);
                 var _client = new HttpClient();
-                string url = @"https://renralia.example/api/api/Geolocation/UploadImages?uuid=" + ItemObservationForExport.Observation.Observation_uuid;
+                string url = ConfigParam.Host + "Geolocation/UploadImages?uuid=" + ItemObservationForExport.Observation.Observation_uuid;
                 using (var content = new MultipartFormDataContent())
                 {
                     foreach (var mmItem in _listMM)

@@ -1,4 +1,3 @@
-using CalleTia.Classes;
 using CalleTia.Model;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;

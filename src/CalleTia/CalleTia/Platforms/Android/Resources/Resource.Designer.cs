@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 namespace CalleTia {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "13.1.99.25")]
 	public partial class Resource {
 		
 		static Resource()

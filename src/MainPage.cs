@@ -1,0 +1,6 @@
+namespace CalleTia
+{
+    public class MainPage : ContentPage
+    {
+    }
+}
