@@ -51,9 +51,6 @@ namespace Microsoft.Maui.Controls
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
 
-        /// <summary>The content made for each item of ItemsSource, in item order (each has its item as BindingContext).</summary>
-        internal IReadOnlyList<View> ItemViews => itemViews;
-
         void SourceChanged(IEnumerable oldSource, IEnumerable newSource)
         {
             if (oldSource is INotifyCollectionChanged o) o.CollectionChanged -= OnCollectionChanged;

@@ -173,6 +173,7 @@ namespace Microsoft.Maui.Controls
 
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
+        protected virtual bool OnBackButtonPressed() => false;
 
         /// <summary>The page is now shown: OnAppearing, then Appearing (once until it disappears).</summary>
         public virtual void SendAppearing()
@@ -191,6 +192,9 @@ namespace Microsoft.Maui.Controls
             OnDisappearing();
             Disappearing?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>The phone's back button: true when the page handled it.</summary>
+        public bool SendBackButtonPressed() => OnBackButtonPressed();
 
         internal bool HasAppeared => hasAppeared;
 

@@ -464,7 +464,6 @@ namespace Microsoft.Maui.Screen
             var main = Application.Current?.MainPage ?? throw new ScreenError("no page");
             var nav = main is Shell shell ? shell.CurrentPage?.Navigation ?? shell.Navigation : main.Navigation;
             if (nav.ModalStack.Count == 0 && nav.NavigationStack.Count <= 1) throw new ScreenError("nothing to go back to");
-            if (CurrentPage()?.SendBackButtonPressed() == true) return;   // the page handled the back button
             if (nav.ModalStack.Count > 0) nav.PopModalAsync();
             else nav.PopAsync();
         }
