@@ -213,7 +213,7 @@ namespace CalleTia
             lblErrorPassword.Text = ConfigParam.GlossaryDataAuth.password_required;
             lblREGmunicipality.Text = ConfigParam.GlossaryDataAuth.local_self_government;
             pREGmunicipality.Title = ConfigParam.GlossaryDataAuth.choose_one;
-            lblErrorOpstina.Text = ConfigParam.GlossaryDataAuth.new_user_q;
+            lblErrorOpstina.Text = ConfigParam.GlossaryDataAuth.municipality_required;
             lblREGemail.Text = ConfigParam.GlossaryDataAuth.email;
             lblErrorEmail.Text = ConfigParam.GlossaryDataAuth.email_required;
             lblREGphoneno.Text = ConfigParam.GlossaryDataAuth.phone_no;

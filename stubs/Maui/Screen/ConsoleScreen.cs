@@ -1,7 +1,6 @@
 // Stand-in for the phone's screen and touch input (what Android and MAUI's handlers do): prints the current
 // page as numbered text lines and carries out typed commands (tap, type, pick, check, select, answer, menu,
 // back, show, quit) on the UI synchronization context. Format: DESIGN.md section 4.
-using System.Collections;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -46,7 +45,7 @@ namespace Microsoft.Maui.Screen
             string error = null;
             ui.Run(() =>
             {
-                RenderCore(); // numbering as the user last saw it
+                RenderCore(takeErrors: false); // numbering as the user last saw it
                 try { error = Dispatch((command ?? "").Trim()); }
                 catch (ScreenError e) { error = "error: " + e.Message; }
             });
@@ -90,12 +89,13 @@ namespace Microsoft.Maui.Screen
 
         // ---------------------------------------------------------------- rendering
 
-        string RenderCore()
+        string RenderCore(bool takeErrors = true)
         {
             var sb = new StringBuilder();
             items = new List<Item>();
-            foreach (var ex in ui.TakeErrors())
-                sb.AppendLine($"exception: {ex.GetType().FullName}: {ex.Message}");
+            if (takeErrors)
+                foreach (var ex in ui.TakeErrors())   // on a phone these would end the app
+                    sb.AppendLine($"exception: {ex.GetType().FullName}: {ex.Message}");
 
             var page = CurrentPage();
             if (page == null) sb.AppendLine("== (no page) ==");
@@ -437,7 +437,7 @@ namespace Microsoft.Maui.Screen
             if (request.Kind == "photo")
             {
                 if (answer.Length == 0) throw new ScreenError("answer with an image file path or cancel");
-                if (answer != "cancel" && !File.Exists(answer.Trim('"')))
+                if (!answer.Equals("cancel", StringComparison.OrdinalIgnoreCase) && !File.Exists(answer.Trim('"')))
                     throw new ScreenError($"no file \"{answer}\"");
             }
             else if (request.Buttons.Count > 0)
