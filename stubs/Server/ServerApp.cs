@@ -203,7 +203,12 @@ public static class ServerApp
             LsgNames = Seed["municipalities"]!.AsArray().ToDictionary(m => (int)m!["lsgId"]!, m => (string)m!["name"]!);
             Users = Seed["users"].Deserialize<List<UserRec>>(new JsonSerializerOptions(JsonSerializerDefaults.Web))!;
             Links = Objects("links");
-            foreach (var l in Links) l["lsg_name"] = LsgNames.GetValueOrDefault((int)l["lsgid"]!);
+            foreach (var l in Links)
+            {
+                l["lsg_name"] = LsgNames.GetValueOrDefault((int)l["lsgid"]!);
+                // the municipality row as well: the app's list shows lsg.Name
+                l["lsg"] = new JsonObject { ["lsgId"] = (int)l["lsgid"]!, ["name"] = (string)l["lsg_name"]! };
+            }
             Geolocations = Objects("geolocations");
             Observations = Objects("observations");
         }

@@ -115,6 +115,8 @@ public partial class DetailedObservationTabbedPage : ContentPage
     #region  Button [+] in radiobutton
     private async void BtnAddNewObservation_Clicked(object sender, EventArgs e)
     {
+        ConfigParam.NewObservationObject = new ItemObservation();
+        ConfigParam.ImagesPaths = new List<string>();
         await Navigation.PushAsync(new AddObservation(TempGeoLOcation));
 
     }
