@@ -134,7 +134,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
             content.Children.Add(CreateSection(nameScope, LayoutOptions.FillAndExpand, "rf_time.png",
                 "Glossary.d_quantit_traf_infra.options[17].term", "lblRFAppDateR", "RemedDate"));
             content.Children.Add(CreateSection(nameScope, LayoutOptions.FillAndExpand, "rf_cost.png",
-                "Glossary.d_quantit_traf_infra.options[17].term", "lblRFAppDateEUR", "RemedCost"));
+                "Glossary.d_quantit_traf_infra.options[18].term", "lblRFAppDateEUR", "RemedCost"));
 
             frame.Content = content;
             grid.Children.Add(frame);
