@@ -5,13 +5,7 @@ using Mapsui.Styles;
 
 namespace Mapsui.Layers
 {
-    public interface ILayer
-    {
-        string Name { get; set; }
-        bool Enabled { get; set; }
-        bool IsMapInfoLayer { get; set; }
-        IStyle Style { get; set; }
-    }
+    public interface ILayer { }
 
     public abstract class BaseLayer : ILayer
     {
@@ -19,7 +13,6 @@ namespace Mapsui.Layers
         public bool Enabled { get; set; } = true;
         public bool IsMapInfoLayer { get; set; }
         public IStyle Style { get; set; }
-        public override string ToString() => Name;
     }
 
     /// <summary>A layer over a feature provider.</summary>
@@ -34,7 +27,6 @@ namespace Mapsui.Layers
         readonly Dictionary<string, object> fields = new();
 
         public PointFeature(MPoint point) { Point = point; }
-        public PointFeature(double x, double y) : this(new MPoint(x, y)) { }
         /// <summary>A copy of <paramref name="feature"/> (fields and styles) at another point.</summary>
         public PointFeature(PointFeature feature, MPoint point) : this(point)
         {
@@ -44,7 +36,6 @@ namespace Mapsui.Layers
 
         public MPoint Point { get; }
         public ICollection<IStyle> Styles { get; } = new List<IStyle>();
-        public IEnumerable<string> Fields => fields.Keys;
 
         /// <summary>The field's value, or null when the feature has no such field.</summary>
         public object this[string key]

@@ -2,7 +2,6 @@
 // only the members CalleTia calls. Written from the app's calls; nothing is drawn.
 using System.Collections;
 using Mapsui.Layers;
-using Mapsui.Styles;
 using Mapsui.Widgets;
 
 namespace Mapsui
@@ -10,19 +9,15 @@ namespace Mapsui
     /// <summary>A point in map ("world") coordinates.</summary>
     public class MPoint
     {
-        public MPoint() { }
         public MPoint(double x, double y) { X = x; Y = y; }
         public double X { get; set; }
         public double Y { get; set; }
-        public override string ToString() => FormattableString.Invariant($"({X}, {Y})");
     }
 
-    /// <summary>A feature: geometry plus named fields (feature["Label"]) and its own styles.</summary>
+    /// <summary>A feature: geometry plus named fields (feature["Label"]).</summary>
     public interface IFeature
     {
         object this[string key] { get; set; }
-        IEnumerable<string> Fields { get; }
-        ICollection<IStyle> Styles { get; }
     }
 
     /// <summary>The map: its layers, widgets, home action and the zoom levels.</summary>
@@ -45,32 +40,20 @@ namespace Mapsui
     public class LayerCollection : IEnumerable<ILayer>
     {
         readonly List<ILayer> layers = new();
-        public int Count => layers.Count;
         public void Add(params ILayer[] layer) => layers.AddRange(layer);
         public IEnumerator<ILayer> GetEnumerator() => layers.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>Where the map looks: centre and resolution.</summary>
+    /// <summary>Where the map looks (nothing is drawn, so going there changes nothing).</summary>
     public class Navigator
     {
-        public Viewport Viewport { get; private set; }
-        public void NavigateTo(MPoint center, double resolution) =>
-            Viewport = new Viewport { CenterX = center.X, CenterY = center.Y, Resolution = resolution };
+        public void NavigateTo(MPoint center, double resolution) { }
     }
 
-    public record struct Viewport
-    {
-        public double CenterX { get; init; }
-        public double CenterY { get; init; }
-        public double Resolution { get; init; }
-    }
-
-    /// <summary>What was hit by a tap: the feature and its layer.</summary>
+    /// <summary>What was hit by a tap: the feature.</summary>
     public class MapInfo
     {
         public IFeature Feature { get; set; }
-        public ILayer Layer { get; set; }
-        public MPoint WorldPosition { get; set; }
     }
 }

@@ -3,16 +3,10 @@ using System.Globalization;
 
 namespace Mapsui.Styles
 {
-    public interface IStyle
-    {
-        double MinVisible { get; set; }
-        double MaxVisible { get; set; }
-        float Opacity { get; set; }
-    }
+    public interface IStyle { }
 
     public class Style : IStyle
     {
-        public double MinVisible { get; set; } = 0;
         public double MaxVisible { get; set; } = double.MaxValue;
         public float Opacity { get; set; } = 1f;
     }
@@ -38,10 +32,8 @@ namespace Mapsui.Styles
     public class Offset
     {
         public Offset() { }
-        public Offset(double x, double y, bool isRelative = false) { X = x; Y = y; IsRelative = isRelative; }
-        public double X { get; set; }
+        public Offset(double x, double y, bool isRelative = false) { Y = y; }
         public double Y { get; set; }
-        public bool IsRelative { get; set; }
     }
 
     public class Brush
@@ -51,21 +43,15 @@ namespace Mapsui.Styles
 
     public class Color
     {
-        public Color(int r, int g, int b, int a = 255) { R = r; G = g; B = b; A = a; }
-        public int R { get; }
-        public int G { get; }
-        public int B { get; }
-        public int A { get; }
+        Color() { }
 
-        /// <summary>Parses "#RRGGBB".</summary>
+        /// <summary>Parses "#RRGGBB" (the value is not kept: nothing is drawn).</summary>
         public static Color FromString(string color)
         {
             if (color == null || color.Length != 7 || color[0] != '#'
-                || !int.TryParse(color.AsSpan(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var rgb))
+                || !int.TryParse(color.AsSpan(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out _))
                 throw new FormatException($"Not a colour of the form #RRGGBB: '{color}'");
-            return new Color((rgb >> 16) & 0xFF, (rgb >> 8) & 0xFF, rgb & 0xFF);
+            return new Color();
         }
-
-        public override string ToString() => $"#{R:X2}{G:X2}{B:X2}";
     }
 }

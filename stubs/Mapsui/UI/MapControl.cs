@@ -9,7 +9,6 @@ namespace Mapsui.UI
     public class MapInfoEventArgs : EventArgs
     {
         public MapInfo MapInfo { get; set; }
-        public bool Handled { get; set; }
     }
 }
 
@@ -56,11 +55,7 @@ namespace Mapsui.UI.Maui
         {
             var items = InfoFeatures();
             if (index < 0 || index >= items.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            var (layer, feature) = items[index];
-            Info?.Invoke(this, new Mapsui.UI.MapInfoEventArgs
-            {
-                MapInfo = new MapInfo { Feature = feature, Layer = layer, WorldPosition = ((PointFeature)feature).Point }
-            });
+            Info?.Invoke(this, new Mapsui.UI.MapInfoEventArgs { MapInfo = new MapInfo { Feature = items[index].Feature } });
         }
 
         static string Describe(Layer layer, PointFeature feature)

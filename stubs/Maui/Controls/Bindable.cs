@@ -9,50 +9,38 @@ using System.Runtime.CompilerServices;
 
 namespace Microsoft.Maui.Controls
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
+    public enum BindingMode { TwoWay, OneWay }
 
     public sealed class BindableProperty
     {
         public delegate void BindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue);
-        public delegate bool ValidateValueDelegate(BindableObject bindable, object value);
         public delegate object CoerceValueDelegate(BindableObject bindable, object value);
-        public delegate object CreateDefaultValueDelegate(BindableObject bindable);
 
         public string PropertyName { get; private init; }
         public Type ReturnType { get; private init; }
-        public Type DeclaringType { get; private init; }
         public object DefaultValue { get; private init; }
         public BindingMode DefaultBindingMode { get; private init; }
-        public bool IsAttached { get; private init; }
         internal BindingPropertyChangedDelegate Changed { get; private init; }
         internal CoerceValueDelegate Coerce { get; private init; }
-        internal CreateDefaultValueDelegate CreateDefault { get; private init; }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangedDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-            => Make(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, propertyChanged, coerceValue, defaultValueCreator, false);
+            BindingMode defaultBindingMode = BindingMode.OneWay, BindingPropertyChangedDelegate propertyChanged = null,
+            CoerceValueDelegate coerceValue = null)
+            => Make(propertyName, returnType, defaultValue, defaultBindingMode, propertyChanged, coerceValue);
 
-        public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangedDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-            => Make(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, propertyChanged, coerceValue, defaultValueCreator, true);
+        public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue)
+            => Make(propertyName, returnType, defaultValue, BindingMode.OneWay, null, null);
 
-        static BindableProperty Make(string name, Type type, Type owner, object def, BindingMode mode,
-            BindingPropertyChangedDelegate changed, CoerceValueDelegate coerce, CreateDefaultValueDelegate creator, bool attached)
+        static BindableProperty Make(string name, Type type, object def, BindingMode mode,
+            BindingPropertyChangedDelegate changed, CoerceValueDelegate coerce)
         {
             if (def == null && type.IsValueType && Nullable.GetUnderlyingType(type) == null) def = Activator.CreateInstance(type);
             return new BindableProperty
             {
-                PropertyName = name, ReturnType = type, DeclaringType = owner, DefaultValue = def,
-                DefaultBindingMode = mode == BindingMode.Default ? BindingMode.OneWay : mode,
-                Changed = changed, Coerce = coerce, CreateDefault = creator, IsAttached = attached,
+                PropertyName = name, ReturnType = type, DefaultValue = def,
+                DefaultBindingMode = mode, Changed = changed, Coerce = coerce,
             };
         }
-
-        public override string ToString() => DeclaringType.Name + "." + PropertyName;
     }
 
     /// <summary>An object with bindable properties, a BindingContext and PropertyChanged.</summary>
@@ -66,8 +54,6 @@ namespace Microsoft.Maui.Controls
         bool contextIsLocal;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event PropertyChangingEventHandler PropertyChanging;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -77,9 +63,7 @@ namespace Microsoft.Maui.Controls
 
         public object GetValue(BindableProperty property)
         {
-            if (values.TryGetValue(property, out var v)) return v;
-            if (property.CreateDefault != null) { v = property.CreateDefault(this); values[property] = v; return v; }
-            return property.DefaultValue;
+            return values.TryGetValue(property, out var v) ? v : property.DefaultValue;
         }
 
         public void SetValue(BindableProperty property, object value)
@@ -90,17 +74,6 @@ namespace Microsoft.Maui.Controls
             SetValueCore(property, value, true);
         }
 
-        public bool IsSet(BindableProperty property) => values.ContainsKey(property);
-
-        public void ClearValue(BindableProperty property)
-        {
-            if (!values.ContainsKey(property)) return;
-            var old = GetValue(property);
-            OnPropertyChanging(property.PropertyName);
-            values.Remove(property);
-            Changed(property, old, GetValue(property));
-        }
-
         internal void SetValueCore(BindableProperty property, object value, bool fromTarget)
         {
             value = Coerce(property, value);
@@ -109,16 +82,10 @@ namespace Microsoft.Maui.Controls
             bool had = values.ContainsKey(property);
             if (had && Equals(old, value)) return;
             if (!had && Equals(old, value) && property != BindingContextProperty) { values[property] = value; return; }
-            OnPropertyChanging(property.PropertyName);
             values[property] = value;
-            Changed(property, old, value);
-            if (fromTarget && bindings.TryGetValue(property, out var b) && b.Mode == BindingMode.TwoWay) b.PushBack(value);
-        }
-
-        void Changed(BindableProperty property, object old, object value)
-        {
             property.Changed?.Invoke(this, old, value);
             OnPropertyChanged(property.PropertyName);
+            if (fromTarget && bindings.TryGetValue(property, out var b) && b.Mode == BindingMode.TwoWay) b.PushBack(value);
         }
 
         static object Coerce(BindableProperty property, object value)
@@ -147,60 +114,37 @@ namespace Microsoft.Maui.Controls
             SetValueCore(BindingContextProperty, context, false);
         }
 
-        public static void SetInheritedBindingContext(BindableObject bindable, object value) => bindable.SetInheritedBindingContext(value);
-
         void BindingContextChangedCore()
         {
             foreach (var b in bindings.Values.ToList()) b.Apply();
             OnBindingContextChanged();
         }
 
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void OnBindingContextChanged() { }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null)
-            => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
     }
 
     public static class BindableObjectExtensions
     {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default,
-            IValueConverter converter = null, string stringFormat = null)
-            => self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
-    }
-
-    public interface IValueConverter
-    {
-        object Convert(object value, Type targetType, object parameter, CultureInfo culture);
-        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path)
+            => self.SetBinding(targetProperty, new Binding(path));
     }
 
     public abstract class BindingBase
     {
-        public BindingMode Mode { get; set; }
         public string StringFormat { get; set; }
-        public object FallbackValue { get; set; }
-        public object TargetNullValue { get; set; }
     }
 
     public sealed class Binding : BindingBase
     {
-        public const string SelfPath = ".";
-
-        public Binding() { }
-
-        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null,
-            string stringFormat = null, object source = null)
+        public Binding(string path, string stringFormat = null)
         {
-            Path = path; Mode = mode; Converter = converter; ConverterParameter = converterParameter; StringFormat = stringFormat; Source = source;
+            Path = path; StringFormat = stringFormat;
         }
 
         public string Path { get; set; }
-        public object Source { get; set; }
-        public IValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
     }
 
     /// <summary>One applied binding: reads the path from the source, follows PropertyChanged along it.</summary>
@@ -215,7 +159,7 @@ namespace Microsoft.Maui.Controls
         public BindingExpression(BindableObject target, BindableProperty property, Binding binding)
         {
             this.target = target; this.property = property; this.binding = binding;
-            Mode = binding.Mode == BindingMode.Default ? property.DefaultBindingMode : binding.Mode;
+            Mode = property.DefaultBindingMode;
         }
 
         public BindingMode Mode { get; }
@@ -231,11 +175,8 @@ namespace Microsoft.Maui.Controls
         public void Apply()
         {
             Detach();
-            object source = binding.Source ?? target.BindingContext;
-            bool ok = Resolve(source, out var value);
-            if (!ok) value = binding.FallbackValue ?? property.DefaultValue;
-            if (binding.Converter != null) value = binding.Converter.Convert(value, property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentCulture);
-            if (value == null && binding.TargetNullValue != null) value = binding.TargetNullValue;
+            bool ok = Resolve(target.BindingContext, out var value);
+            if (!ok) value = property.DefaultValue;
             if (ok && binding.StringFormat != null && value != null) value = string.Format(CultureInfo.CurrentCulture, binding.StringFormat, value);
             try { target.SetValueCore(property, value, false); }
             catch (Exception) { target.SetValueCore(property, property.DefaultValue, false); }

@@ -1,5 +1,5 @@
 // Stand-in for .NET MAUI: Element (parent, name scopes, visual tree), NameScope, ResourceDictionary,
-// Style / Setter / VisualStateManager objects (kept, not applied beyond plain setters) — written for this project.
+// Style / Setter / VisualStateManager objects (kept, not applied) — written for this project.
 using System.Collections;
 using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls.Internals;
@@ -10,11 +10,9 @@ namespace Microsoft.Maui
     public interface IVisualTreeElement
     {
         IReadOnlyList<IVisualTreeElement> GetVisualChildren();
-        IVisualTreeElement GetVisualParent();
     }
 
-    public interface IElement { }
-    public interface IView : IElement { }
+    public interface IView { }
 }
 
 namespace Microsoft.Maui.Controls.Internals
@@ -23,7 +21,6 @@ namespace Microsoft.Maui.Controls.Internals
     {
         object FindByName(string name);
         void RegisterName(string name, object scopedElement);
-        void UnregisterName(string name);
     }
 
     public sealed class NameScope : INameScope
@@ -39,8 +36,6 @@ namespace Microsoft.Maui.Controls.Internals
             if (names.ContainsKey(name)) throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");
             names[name] = scopedElement;
         }
-
-        void INameScope.UnregisterName(string name) => names.Remove(name);
 
         public static INameScope GetNameScope(BindableObject bindable) => (INameScope)bindable.GetValue(NameScopeProperty);
 
@@ -66,8 +61,6 @@ namespace Microsoft.Maui.Controls
 
         public string StyleId { get; set; }
         public string ClassId { get; set; }
-        public string AutomationId { get; set; }
-        public Guid Id { get; } = Guid.NewGuid();
 
         public Element Parent
         {
@@ -133,10 +126,9 @@ namespace Microsoft.Maui.Controls
         protected virtual IEnumerable<Element> VisualChildren => Enumerable.Empty<Element>();
 
         IReadOnlyList<IVisualTreeElement> IVisualTreeElement.GetVisualChildren() => VisualChildren.Where(c => c != null).Cast<IVisualTreeElement>().ToList();
-        IVisualTreeElement IVisualTreeElement.GetVisualParent() => parent;
     }
 
-    public class ResourceDictionary : IDictionary<string, object>
+    public class ResourceDictionary : IEnumerable<KeyValuePair<string, object>>
     {
         readonly Dictionary<string, object> inner = new();
 
@@ -163,22 +155,9 @@ namespace Microsoft.Maui.Controls
             return false;
         }
 
-        public bool ContainsKey(string key) => TryGetValue(key, out _);
-        public void Add(string key, object value) => inner[key] = value;
-
         /// <summary>An implicit style (no key): kept under its target type's name.</summary>
         public void Add(Style style) => inner[style.TargetType?.FullName ?? Guid.NewGuid().ToString()] = style;
 
-        public ICollection<string> Keys => inner.Keys;
-        public ICollection<object> Values => inner.Values;
-        public int Count => inner.Count;
-        public bool IsReadOnly => false;
-        public bool Remove(string key) => inner.Remove(key);
-        public void Clear() => inner.Clear();
-        public void Add(KeyValuePair<string, object> item) => inner[item.Key] = item.Value;
-        public bool Contains(KeyValuePair<string, object> item) => inner.Contains(item);
-        public void CopyTo(KeyValuePair<string, object>[] array, int arrayIndex) => ((ICollection<KeyValuePair<string, object>>)inner).CopyTo(array, arrayIndex);
-        public bool Remove(KeyValuePair<string, object> item) => inner.Remove(item.Key);
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => inner.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => inner.GetEnumerator();
     }
@@ -186,12 +165,9 @@ namespace Microsoft.Maui.Controls
     [ContentProperty(nameof(Setters))]
     public sealed class Style
     {
-        public Style() { }
         public Style(Type targetType) { TargetType = targetType; }
         public Type TargetType { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
-        public Style BasedOn { get; set; }
-        public bool ApplyToDerivedTypes { get; set; }
     }
 
     [ContentProperty(nameof(Value))]
@@ -199,15 +175,11 @@ namespace Microsoft.Maui.Controls
     {
         public BindableProperty Property { get; set; }
         public object Value { get; set; }
-        public string TargetName { get; set; }
     }
 
     public static class VisualStateManager
     {
         public static readonly BindableProperty VisualStateGroupsProperty = BindableProperty.CreateAttached("VisualStateGroups", typeof(VisualStateGroupList), typeof(VisualElement), null);
-        public static VisualStateGroupList GetVisualStateGroups(VisualElement visualElement) => (VisualStateGroupList)visualElement.GetValue(VisualStateGroupsProperty);
-        public static void SetVisualStateGroups(VisualElement visualElement, VisualStateGroupList value) => visualElement.SetValue(VisualStateGroupsProperty, value);
-        public static bool GoToState(VisualElement visualElement, string name) => true;
     }
 
     public sealed class VisualStateGroupList : Collection<VisualStateGroup> { }
@@ -215,14 +187,12 @@ namespace Microsoft.Maui.Controls
     [ContentProperty(nameof(States))]
     public sealed class VisualStateGroup
     {
-        public string Name { get; set; }
         public IList<VisualState> States { get; } = new List<VisualState>();
     }
 
     [ContentProperty(nameof(Setters))]
     public sealed class VisualState
     {
-        public string Name { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
     }
 }

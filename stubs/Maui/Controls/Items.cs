@@ -1,7 +1,6 @@
 // Stand-in for .NET MAUI: DataTemplate and CollectionView (items made from the template, header, selection)
 // — written for this project.
 using System.Collections;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -14,7 +13,6 @@ namespace Microsoft.Maui.Controls
         /// <summary>A page or view made from its type, through the app's services when there are any.</summary>
         public DataTemplate(Type type)
         {
-            Type = type;
             LoadTemplate = () =>
             {
                 var services = IPlatformApplication.Current?.Services;
@@ -24,18 +22,14 @@ namespace Microsoft.Maui.Controls
 
         public DataTemplate(Func<object> loadTemplate) { LoadTemplate = loadTemplate; }
 
-        internal Type Type { get; }
         public Func<object> LoadTemplate { get; set; }
-        public IDictionary<BindableProperty, object> Values { get; } = new Dictionary<BindableProperty, object>();
 
         public object CreateContent() => LoadTemplate?.Invoke();
     }
 
     public class SelectionChangedEventArgs : EventArgs
     {
-        public SelectionChangedEventArgs(IReadOnlyList<object> previousSelection, IReadOnlyList<object> currentSelection)
-        { PreviousSelection = previousSelection; CurrentSelection = currentSelection; }
-        public IReadOnlyList<object> PreviousSelection { get; }
+        public SelectionChangedEventArgs(IReadOnlyList<object> currentSelection) { CurrentSelection = currentSelection; }
         public IReadOnlyList<object> CurrentSelection { get; }
     }
 
@@ -108,11 +102,9 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(SelectionMode), typeof(SelectableItemsView), SelectionMode.None);
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SelectableItemsView), null, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((SelectableItemsView)b).SelectedItemChanged(o, n));
+            propertyChanged: (b, o, n) => ((SelectableItemsView)b).SelectedItemChanged(n));
 
-        readonly SelectionList selectedItems;
-
-        public SelectableItemsView() { selectedItems = new SelectionList(this); }
+        readonly List<object> selectedItems = new();
 
         public SelectionMode SelectionMode { get => (SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
@@ -121,48 +113,20 @@ namespace Microsoft.Maui.Controls
         public IList<object> SelectedItems
         {
             get => selectedItems;
-            set => selectedItems.ReplaceAll(value ?? Array.Empty<object>());
+            set
+            {
+                var items = (value ?? Array.Empty<object>()).ToList();
+                selectedItems.Clear();
+                selectedItems.AddRange(items);
+                Raise(items);
+            }
         }
 
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
-        void SelectedItemChanged(object oldValue, object newValue)
-        {
-            Raise(oldValue == null ? Array.Empty<object>() : new[] { oldValue }, newValue == null ? Array.Empty<object>() : new[] { newValue });
-        }
+        void SelectedItemChanged(object newValue) => Raise(newValue == null ? Array.Empty<object>() : new[] { newValue });
 
-        internal void Raise(IReadOnlyList<object> previous, IReadOnlyList<object> current)
-        {
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(previous, current));
-        }
-
-        sealed class SelectionList : ObservableCollection<object>
-        {
-            readonly SelectableItemsView owner;
-            bool quiet;
-            List<object> before = new();
-
-            public SelectionList(SelectableItemsView owner) { this.owner = owner; }
-
-            public void ReplaceAll(IEnumerable<object> items)
-            {
-                var prev = this.ToList();
-                quiet = true;
-                try { Clear(); foreach (var i in items.ToList()) Add(i); }
-                finally { quiet = false; }
-                before = this.ToList();
-                owner.Raise(prev, before);
-            }
-
-            protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
-            {
-                base.OnCollectionChanged(e);
-                if (quiet) return;
-                var prev = before;
-                before = this.ToList();
-                owner.Raise(prev, before);
-            }
-        }
+        void Raise(IReadOnlyList<object> current) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(current));
     }
 
     public class CollectionView : SelectableItemsView { }

@@ -1,9 +1,7 @@
 // Stand-in for .NET MAUI: the layouts and content views the app uses (StackLayout, Vertical/HorizontalStackLayout,
 // Grid, AbsoluteLayout, ContentView, ScrollView, Frame) — written for this project. Nothing is measured:
 // the console screen only needs the tree, in order.
-using System.Collections;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 
@@ -22,7 +20,7 @@ namespace Microsoft.Maui.Controls
     }
 
     [ContentProperty(nameof(Children))]
-    public abstract class Layout : View, IEnumerable<IView>
+    public abstract class Layout : View
     {
         readonly ChildCollection children;
 
@@ -30,20 +28,6 @@ namespace Microsoft.Maui.Controls
 
         public IList<IView> Children => children;
         public Thickness Padding { get; set; }
-        public bool IsClippedToBounds { get; set; }
-
-        public int Count => children.Count;
-        public IView this[int index] { get => children[index]; set => children[index] = value; }
-        public void Add(IView child) => children.Add(child);
-        public void Insert(int index, IView child) => children.Insert(index, child);
-        public bool Remove(IView child) => children.Remove(child);
-        public void RemoveAt(int index) => children.RemoveAt(index);
-        public void Clear() => children.Clear();
-        public bool Contains(IView child) => children.Contains(child);
-        public int IndexOf(IView child) => children.IndexOf(child);
-
-        public IEnumerator<IView> GetEnumerator() => children.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => children.GetEnumerator();
 
         protected override IEnumerable<Element> VisualChildren => children.OfType<Element>();
     }
@@ -67,7 +51,6 @@ namespace Microsoft.Maui.Controls
     public sealed class RowDefinition : DefinitionBase
     {
         public RowDefinition() { }
-        public RowDefinition(GridLength height) { Height = height; }
         public GridLength Height { get; set; } = GridLength.Star;
     }
 
@@ -87,11 +70,6 @@ namespace Microsoft.Maui.Controls
     public sealed class RowDefinitionCollection : DefinitionCollection<RowDefinition>
     {
         public RowDefinitionCollection() { }
-        public RowDefinitionCollection(params RowDefinition[] definitions) : base(definitions) { }
-
-        /// <summary>"Auto,*,2*,100".</summary>
-        public static RowDefinitionCollection Parse(string s) =>
-            new(s.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(p => new RowDefinition(GridLength.Parse(p))).ToArray());
     }
 
     public sealed class ColumnDefinitionCollection : DefinitionCollection<ColumnDefinition>
@@ -108,33 +86,20 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
         public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
 
         public RowDefinitionCollection RowDefinitions { get; set; } = new();
         public ColumnDefinitionCollection ColumnDefinitions { get; set; } = new();
         public double RowSpacing { get; set; }
         public double ColumnSpacing { get; set; }
 
-        public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
-        public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
-        public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
-        public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
 
         public void Add(IView view, int column = 0, int row = 0)
         {
             if (view is BindableObject b) { SetColumn(b, column); SetRow(b, row); }
             Children.Add(view);
         }
-
-        public void SetRow(IView view, int row) => SetRow((BindableObject)view, row);
-        public void SetColumn(IView view, int col) => SetColumn((BindableObject)view, col);
-        public void SetRowSpan(IView view, int span) => SetRowSpan((BindableObject)view, span);
-        public void SetColumnSpan(IView view, int span) => SetColumnSpan((BindableObject)view, span);
     }
 
     public class AbsoluteLayout : Layout
@@ -142,8 +107,6 @@ namespace Microsoft.Maui.Controls
         public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, -1, -1));
         public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
 
-        public static Rect GetLayoutBounds(BindableObject bindable) => (Rect)bindable.GetValue(LayoutBoundsProperty);
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable) => (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
         public static void SetLayoutBounds(BindableObject bindable, Rect bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
         public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
     }

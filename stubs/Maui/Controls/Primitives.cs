@@ -1,4 +1,4 @@
-// Stand-in for .NET MAUI: the value types and enums the app and its XAML use (Thickness, CornerRadius,
+// Stand-in for .NET MAUI: the value types and enums the app and its XAML use (Thickness,
 // GridLength, LayoutOptions, text/keyboard/layout enums, brushes, image and web sources) — written for this project.
 using System.Globalization;
 
@@ -10,16 +10,12 @@ namespace Microsoft.Maui.Primitives
 namespace Microsoft.Maui.Layouts
 {
     [Flags]
-    public enum AbsoluteLayoutFlags
-    {
-        None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8,
-        PositionProportional = 3, SizeProportional = 12, All = -1,
-    }
+    public enum AbsoluteLayoutFlags { None = 0, PositionProportional = 3, All = -1 }
 }
 
 namespace Microsoft.Maui
 {
-    public struct Thickness : IEquatable<Thickness>
+    public struct Thickness
     {
         public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
         public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
@@ -29,29 +25,8 @@ namespace Microsoft.Maui
         public double Top { get; set; }
         public double Right { get; set; }
         public double Bottom { get; set; }
-        public double HorizontalThickness => Left + Right;
-        public double VerticalThickness => Top + Bottom;
-        public static Thickness Zero => new(0);
 
         public static implicit operator Thickness(double uniformSize) => new(uniformSize);
-        public bool Equals(Thickness other) => Left == other.Left && Top == other.Top && Right == other.Right && Bottom == other.Bottom;
-        public override bool Equals(object obj) => obj is Thickness t && Equals(t);
-        public override int GetHashCode() => HashCode.Combine(Left, Top, Right, Bottom);
-        public static bool operator ==(Thickness a, Thickness b) => a.Equals(b);
-        public static bool operator !=(Thickness a, Thickness b) => !a.Equals(b);
-        public override string ToString() => FormattableString.Invariant($"{Left},{Top},{Right},{Bottom}");
-    }
-
-    public struct CornerRadius
-    {
-        public CornerRadius(double uniformRadius) : this(uniformRadius, uniformRadius, uniformRadius, uniformRadius) { }
-        public CornerRadius(double topLeft, double topRight, double bottomLeft, double bottomRight)
-        { TopLeft = topLeft; TopRight = topRight; BottomLeft = bottomLeft; BottomRight = bottomRight; }
-        public double TopLeft { get; }
-        public double TopRight { get; }
-        public double BottomLeft { get; }
-        public double BottomRight { get; }
-        public static implicit operator CornerRadius(double uniformRadius) => new(uniformRadius);
     }
 
     public enum GridUnitType { Absolute, Star, Auto }
@@ -62,12 +37,8 @@ namespace Microsoft.Maui
         public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
         public double Value { get; }
         public GridUnitType GridUnitType { get; }
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
-        public bool IsAuto => GridUnitType == GridUnitType.Auto;
-        public bool IsStar => GridUnitType == GridUnitType.Star;
         public static readonly GridLength Auto = new(1, GridUnitType.Auto);
         public static readonly GridLength Star = new(1, GridUnitType.Star);
-        public static implicit operator GridLength(double absoluteValue) => new(absoluteValue);
 
         /// <summary>"*", "2*", "Auto", "100".</summary>
         public static GridLength Parse(string s)
@@ -83,27 +54,18 @@ namespace Microsoft.Maui
         }
     }
 
-    public enum TextAlignment { Start, Center, End, Justify }
-    public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
-    public enum TextTransform { None, Default, Lowercase, Uppercase }
-    public enum Aspect { AspectFit, AspectFill, Fill, Center }
-    public enum ScrollOrientation { Vertical, Horizontal, Both, Neither }
-    public enum FlyoutBehavior { Disabled, Flyout, Locked }
+    public enum TextAlignment { Start, Center }
+    public enum TextTransform { None = 0, Uppercase = 3 }
+    public enum Aspect { AspectFit, AspectFill }
+    public enum ScrollOrientation { Vertical, Horizontal }
+    public enum FlyoutBehavior { Disabled, Flyout }
 
     /// <summary>The on-screen keyboard an Entry asks for.</summary>
     public class Keyboard
     {
-        readonly string name;
-        Keyboard(string name) { this.name = name; }
-        public static Keyboard Default { get; } = new("Default");
-        public static Keyboard Plain { get; } = new("Plain");
-        public static Keyboard Chat { get; } = new("Chat");
-        public static Keyboard Email { get; } = new("Email");
-        public static Keyboard Numeric { get; } = new("Numeric");
-        public static Keyboard Telephone { get; } = new("Telephone");
-        public static Keyboard Text { get; } = new("Text");
-        public static Keyboard Url { get; } = new("Url");
-        public override string ToString() => name;
+        Keyboard() { }
+        public static Keyboard Default { get; } = new();
+        public static Keyboard Numeric { get; } = new();
     }
 }
 
@@ -122,23 +84,21 @@ namespace Microsoft.Maui.Controls
         public static readonly LayoutOptions Center = new(LayoutAlignment.Center, false);
         public static readonly LayoutOptions End = new(LayoutAlignment.End, false);
         public static readonly LayoutOptions Fill = new(LayoutAlignment.Fill, false);
-        public static readonly LayoutOptions StartAndExpand = new(LayoutAlignment.Start, true);
         public static readonly LayoutOptions CenterAndExpand = new(LayoutAlignment.Center, true);
         public static readonly LayoutOptions EndAndExpand = new(LayoutAlignment.End, true);
         public static readonly LayoutOptions FillAndExpand = new(LayoutAlignment.Fill, true);
     }
 
     [Flags] public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
-    public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
+    public enum NamedSize { Micro = 1, Small, Medium, Large }
     public enum StackOrientation { Vertical, Horizontal }
     public enum SelectionMode { None, Single, Multiple }
     public enum FlyoutDisplayOptions { AsSingleItem, AsMultipleItems }
 
     public abstract class Brush : Element
     {
-        public static Brush Default => null;
+        /// <summary>The XAML loader turns a colour resource set as a Background into a brush with this.</summary>
         public static implicit operator Brush(Color color) => new SolidColorBrush(color);
-        public virtual bool IsEmpty => false;
     }
 
     public class SolidColorBrush : Brush
@@ -150,8 +110,6 @@ namespace Microsoft.Maui.Controls
 
     public sealed class GradientStop : Element
     {
-        public GradientStop() { }
-        public GradientStop(Color color, float offset) { Color = color; Offset = offset; }
         public Color Color { get; set; }
         public float Offset { get; set; }
     }
@@ -164,56 +122,31 @@ namespace Microsoft.Maui.Controls
 
     public sealed class LinearGradientBrush : GradientBrush
     {
-        public Point StartPoint { get; set; } = new(0, 0);
         public Point EndPoint { get; set; } = new(1, 1);
     }
 
     public abstract class ImageSource : Element
     {
         public static ImageSource FromFile(string file) => new FileImageSource { File = file };
-        public static ImageSource FromStream(Func<Stream> stream) => new StreamImageSource { Stream = _ => Task.FromResult(stream()) };
-        public static ImageSource FromStream(Func<CancellationToken, Task<Stream>> stream) => new StreamImageSource { Stream = stream };
         public static ImageSource FromUri(Uri uri) => new UriImageSource { Uri = uri };
         public static implicit operator ImageSource(string source) =>
             Uri.TryCreate(source, UriKind.Absolute, out var u) && u.Scheme.StartsWith("http") ? FromUri(u) : FromFile(source);
-        public static implicit operator ImageSource(Uri uri) => FromUri(uri);
-        public virtual bool IsEmpty => false;
     }
 
     public sealed class FileImageSource : ImageSource
     {
         public string File { get; set; }
-        public static implicit operator FileImageSource(string file) => new() { File = file };
-        public static implicit operator string(FileImageSource file) => file?.File;
-        public override string ToString() => File;
-    }
-
-    public sealed class StreamImageSource : ImageSource
-    {
-        public Func<CancellationToken, Task<Stream>> Stream { get; set; }
-        public override string ToString() => "(stream)";
     }
 
     public sealed class UriImageSource : ImageSource
     {
         public Uri Uri { get; set; }
-        public override string ToString() => Uri?.ToString();
     }
 
-    public abstract class WebViewSource : BindableObject
-    {
-        public static implicit operator WebViewSource(string url) => new UrlWebViewSource { Url = url };
-        public static implicit operator WebViewSource(Uri url) => new UrlWebViewSource { Url = url?.ToString() };
-    }
+    public abstract class WebViewSource : BindableObject { }
 
     public sealed class HtmlWebViewSource : WebViewSource
     {
         public string Html { get; set; }
-        public string BaseUrl { get; set; }
-    }
-
-    public sealed class UrlWebViewSource : WebViewSource
-    {
-        public string Url { get; set; }
     }
 }

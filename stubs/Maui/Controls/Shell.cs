@@ -1,7 +1,6 @@
 // Stand-in for .NET MAUI: Shell and its items (ShellItem/FlyoutItem → ShellSection → ShellContent), Routing and
-// GoToAsync ("//route" absolute, "route" registered with Routing.RegisterRoute, ".." back) — written for this project.
+// GoToAsync ("//route" absolute, the only kind the app uses) — written for this project.
 using System.Collections.ObjectModel;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Graphics;
 
 namespace Microsoft.Maui.Controls
@@ -11,14 +10,6 @@ namespace Microsoft.Maui.Controls
         static readonly Dictionary<string, Type> routes = new();
 
         public static void RegisterRoute(string route, Type type) => routes[route] = type;
-        public static void UnRegisterRoute(string route) => routes.Remove(route);
-        internal static Type TypeOf(string route) => routes.TryGetValue(route, out var t) ? t : null;
-
-        internal static object Create(Type type)
-        {
-            var services = IPlatformApplication.Current?.Services;
-            return services != null ? ActivatorUtilities.GetServiceOrCreateInstance(services, type) : Activator.CreateInstance(type);
-        }
     }
 
     /// <summary>A collection whose items become logical children of its owner.</summary>
@@ -34,17 +25,12 @@ namespace Microsoft.Maui.Controls
     {
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(BaseShellItem));
         public static readonly BindableProperty FlyoutIconProperty = BindableProperty.Create(nameof(FlyoutIcon), typeof(ImageSource), typeof(BaseShellItem));
-        public static readonly BindableProperty IconProperty = BindableProperty.Create(nameof(Icon), typeof(ImageSource), typeof(BaseShellItem));
-        public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(BaseShellItem), true);
         public static readonly BindableProperty FlyoutItemIsVisibleProperty = BindableProperty.Create(nameof(FlyoutItemIsVisible), typeof(bool), typeof(BaseShellItem), true);
 
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         public ImageSource FlyoutIcon { get => (ImageSource)GetValue(FlyoutIconProperty); set => SetValue(FlyoutIconProperty, value); }
-        public ImageSource Icon { get => (ImageSource)GetValue(IconProperty); set => SetValue(IconProperty, value); }
-        public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
         public bool FlyoutItemIsVisible { get => (bool)GetValue(FlyoutItemIsVisibleProperty); set => SetValue(FlyoutItemIsVisibleProperty, value); }
         public string Route { get; set; }
-        public bool IsEnabled { get; set; } = true;
 
         internal Shell Shell
         {
@@ -64,7 +50,6 @@ namespace Microsoft.Maui.Controls
         public FlyoutDisplayOptions FlyoutDisplayOptions { get; set; }
     }
 
-    [ContentProperty(nameof(Content))]
     public class ShellContent : BaseShellItem
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(object), typeof(ShellContent));
@@ -91,11 +76,8 @@ namespace Microsoft.Maui.Controls
             }
             finally { creating = false; }
         }
-
-        public static implicit operator ShellContent(TemplatedPage page) => new() { Content = page, Title = page.Title, Route = page.GetType().Name };
     }
 
-    [ContentProperty(nameof(Items))]
     public class ShellSection : ShellGroupItem
     {
         internal ShellContent currentItem;
@@ -109,7 +91,6 @@ namespace Microsoft.Maui.Controls
         internal StackNavigation StackNav { get; }
 
         public IList<ShellContent> Items { get; }
-        public IReadOnlyList<Page> Stack => StackNav.NavigationStack;
 
         public ShellContent CurrentItem
         {
@@ -123,8 +104,6 @@ namespace Microsoft.Maui.Controls
             s.Items.Add(shellContent);
             return s;
         }
-
-        public static implicit operator ShellSection(TemplatedPage page) => (ShellContent)page;
     }
 
     [ContentProperty(nameof(Items))]
@@ -150,7 +129,6 @@ namespace Microsoft.Maui.Controls
         }
 
         public static implicit operator ShellItem(ShellContent shellContent) => (ShellSection)shellContent;
-        public static implicit operator ShellItem(TemplatedPage page) => (ShellSection)(ShellContent)page;
     }
 
     public class FlyoutItem : ShellItem { }
@@ -160,7 +138,6 @@ namespace Microsoft.Maui.Controls
         public ShellNavigationState(string location) { Location = new Uri(location, UriKind.RelativeOrAbsolute); }
         public Uri Location { get; }
         public static implicit operator ShellNavigationState(string location) => new(location);
-        public static implicit operator ShellNavigationState(Uri uri) => new(uri.OriginalString);
     }
 
     [ContentProperty(nameof(Items))]
@@ -185,8 +162,6 @@ namespace Microsoft.Maui.Controls
         public IList<ShellItem> Items { get; }
         public object FlyoutHeader { get => GetValue(FlyoutHeaderProperty); set => SetValue(FlyoutHeaderProperty, value); }
         public object FlyoutFooter { get => GetValue(FlyoutFooterProperty); set => SetValue(FlyoutFooterProperty, value); }
-        public bool FlyoutIsPresented { get; set; }
-        public FlyoutBehavior FlyoutBehavior { get => GetFlyoutBehavior(this); set => SetFlyoutBehavior(this, value); }
         public Color FlyoutBackgroundColor { get; set; }
         public DataTemplate ItemTemplate { get; set; }
 
@@ -196,19 +171,15 @@ namespace Microsoft.Maui.Controls
             set => Switch(() => currentItem = value);
         }
 
-        /// <summary>The page shown: the top of the current section's modal stack, else of its navigation stack,
+        /// <summary>The page shown: the top of the current section's navigation stack,
         /// else the current ShellContent's page (made once from its ContentTemplate).</summary>
         public Page CurrentPage => CurrentItem?.CurrentItem?.StackNav.Top;
 
         internal StackNavigation CurrentSectionNavigation => CurrentItem?.CurrentItem?.StackNav;
 
-        public static FlyoutBehavior GetFlyoutBehavior(BindableObject obj) => (FlyoutBehavior)obj.GetValue(FlyoutBehaviorProperty);
         public static void SetFlyoutBehavior(BindableObject obj, FlyoutBehavior value) => obj.SetValue(FlyoutBehaviorProperty, value);
-        public static bool GetTabBarIsVisible(BindableObject obj) => (bool)obj.GetValue(TabBarIsVisibleProperty);
         public static void SetTabBarIsVisible(BindableObject obj, bool value) => obj.SetValue(TabBarIsVisibleProperty, value);
-        public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty);
         public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
-        public static Color GetBackgroundColor(BindableObject obj) => (Color)obj.GetValue(ShellBackgroundColorProperty);
         public static void SetBackgroundColor(BindableObject obj, Color value) => obj.SetValue(ShellBackgroundColorProperty, value);
 
         void Own(object oldValue, object newValue)
@@ -243,30 +214,12 @@ namespace Microsoft.Maui.Controls
             base.SendDisappearing();
         }
 
-        public Task GoToAsync(ShellNavigationState state) => GoToAsync(state, true);
-
-        public Task GoToAsync(ShellNavigationState state, bool animate)
+        /// <summary>Goes to "//route" (the only kind of route the app uses).</summary>
+        public Task GoToAsync(ShellNavigationState state)
         {
             string location = state.Location.OriginalString;
-            int q = location.IndexOf('?');
-            if (q >= 0) location = location.Substring(0, q);
-            var parts = new List<string>();
-            if (location.StartsWith("//"))
-            {
-                var segments = location.Substring(2).Split('/', StringSplitOptions.RemoveEmptyEntries);
-                if (segments.Length == 0 || !NavigateAbsolute(segments[0])) throw new ArgumentException($"unable to figure out route for: {location}", nameof(state));
-                parts.AddRange(segments.Skip(1));
-            }
-            else parts.AddRange(location.Split('/', StringSplitOptions.RemoveEmptyEntries));
-
-            foreach (var part in parts)
-            {
-                var nav = CurrentSectionNavigation;
-                if (part == "..") { if (nav.Modal.Count > 0) nav.PopModalAsync(); else nav.PopAsync(); continue; }
-                var type = Routing.TypeOf(part);
-                if (type != null) { nav.PushAsync((Page)Routing.Create(type)); continue; }
-                if (!NavigateAbsolute(part)) throw new ArgumentException($"unable to figure out route for: {location}", nameof(state));
-            }
+            if (!location.StartsWith("//") || !NavigateAbsolute(location.Substring(2)))
+                throw new ArgumentException($"unable to figure out route for: {location}", nameof(state));
             return Task.CompletedTask;
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for .NET MAUI Essentials: Microsoft.Maui.Networking.Connectivity (this machine is taken as online).
 namespace Microsoft.Maui.Networking
 {
-    public enum NetworkAccess { Unknown = 0, None = 1, Local = 2, ConstrainedInternet = 3, Internet = 4 }
+    public enum NetworkAccess { Internet = 4 }
 
     public interface IConnectivity
     {

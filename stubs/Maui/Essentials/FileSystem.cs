@@ -25,15 +25,6 @@ namespace Microsoft.Maui.Storage
 
         public string FullPath { get; }
         public string FileName => Path.GetFileName(FullPath);
-        public string ContentType => Path.GetExtension(FullPath).ToLowerInvariant() switch
-        {
-            ".jpg" or ".jpeg" => "image/jpeg",
-            ".png" => "image/png",
-            ".gif" => "image/gif",
-            ".bmp" => "image/bmp",
-            ".webp" => "image/webp",
-            _ => "application/octet-stream",
-        };
 
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
     }

@@ -6,37 +6,24 @@ using Microsoft.Maui.ApplicationModel;
 
 namespace Microsoft.Maui.Devices.Sensors
 {
-    public enum GeolocationAccuracy { Default = 0, Lowest = 1, Low = 2, Medium = 3, High = 4, Best = 5 }
+    public enum GeolocationAccuracy { Medium = 3, High = 4 }
 
+    /// <summary>The accuracy and timeout asked for (the stand-in's GPS answers at once, whatever they are).</summary>
     public class GeolocationRequest
     {
-        public GeolocationRequest() { }
-        public GeolocationRequest(GeolocationAccuracy accuracy) { DesiredAccuracy = accuracy; }
-        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout) { DesiredAccuracy = accuracy; Timeout = timeout; }
-
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
-        public TimeSpan Timeout { get; set; }
+        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout) { }
     }
 
     public class Location
     {
-        public Location() { }
         public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
 
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public double? Altitude { get; set; }
-        public double? Accuracy { get; set; }
-        public DateTimeOffset Timestamp { get; set; } = DateTimeOffset.UtcNow;
-
-        public override string ToString() =>
-            FormattableString.Invariant($"Latitude: {Latitude}, Longitude: {Longitude}, Altitude: {Altitude}");
     }
 
     public interface IGeolocation
     {
-        Task<Location> GetLastKnownLocationAsync();
-        Task<Location> GetLocationAsync(GeolocationRequest request);
         Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken);
     }
 
@@ -52,13 +39,9 @@ namespace Microsoft.Maui.Devices.Sensors
                 if (parts.Length == 2
                     && double.TryParse(parts[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                     && double.TryParse(parts[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
-                    return new Location(lat, lon) { Accuracy = 10 };
+                    return new Location(lat, lon);
                 return null;
             }
-
-            public Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Read());
-
-            public Task<Location> GetLocationAsync(GeolocationRequest request) => GetLocationAsync(request, CancellationToken.None);
 
             public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
             {

@@ -5,16 +5,11 @@ using Microsoft.Maui.Storage;
 
 namespace Microsoft.Maui.Media
 {
-    public class MediaPickerOptions
-    {
-        public string Title { get; set; }
-    }
-
     public interface IMediaPicker
     {
         bool IsCaptureSupported { get; }
-        Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null);
-        Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null);
+        Task<FileResult> PickPhotoAsync();
+        Task<FileResult> CapturePhotoAsync();
     }
 
     public static class MediaPicker
@@ -23,8 +18,8 @@ namespace Microsoft.Maui.Media
         {
             public bool IsCaptureSupported => true;
 
-            public Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Ask(options?.Title ?? "Pick photo");
-            public Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Ask(options?.Title ?? "Take photo");
+            public Task<FileResult> PickPhotoAsync() => Ask("Pick photo");
+            public Task<FileResult> CapturePhotoAsync() => Ask("Take photo");
 
             static async Task<FileResult> Ask(string title)
             {

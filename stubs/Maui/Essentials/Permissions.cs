@@ -2,7 +2,7 @@
 // asks for is granted here), PermissionStatus and the Essentials exceptions.
 namespace Microsoft.Maui.ApplicationModel
 {
-    public enum PermissionStatus { Unknown = 0, Denied = 1, Disabled = 2, Granted = 3, Restricted = 4, Limited = 5 }
+    public enum PermissionStatus { Granted = 3 }
 
     public static class Permissions
     {
@@ -21,20 +21,8 @@ namespace Microsoft.Maui.ApplicationModel
             new TPermission().RequestAsync();
     }
 
-    public class FeatureNotSupportedException : NotSupportedException
-    {
-        public FeatureNotSupportedException() { }
-        public FeatureNotSupportedException(string message) : base(message) { }
-    }
-
     public class FeatureNotEnabledException : InvalidOperationException
     {
-        public FeatureNotEnabledException() { }
         public FeatureNotEnabledException(string message) : base(message) { }
-    }
-
-    public class PermissionException : UnauthorizedAccessException
-    {
-        public PermissionException(string message) : base(message) { }
     }
 }

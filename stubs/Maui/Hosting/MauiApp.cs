@@ -1,7 +1,6 @@
-// Stand-in for .NET MAUI hosting: Microsoft.Maui.Hosting.MauiApp / MauiAppBuilder, ConfigureFonts,
+// Stand-in for .NET MAUI hosting: Microsoft.Maui.Hosting.MauiApp / MauiAppBuilder,
 // and Microsoft.Maui.Controls.Hosting's UseMauiApp<TApp>(). Services come from Microsoft.Extensions.DependencyInjection.
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Maui.Controls;
 
 namespace Microsoft.Maui.Hosting
 {
@@ -11,7 +10,7 @@ namespace Microsoft.Maui.Hosting
 
         public IServiceProvider Services { get; }
 
-        public static MauiAppBuilder CreateBuilder(bool useDefaults = true) => new MauiAppBuilder();
+        public static MauiAppBuilder CreateBuilder() => new MauiAppBuilder();
     }
 
     public sealed class MauiAppBuilder
@@ -21,25 +20,6 @@ namespace Microsoft.Maui.Hosting
         public IServiceCollection Services { get; } = new ServiceCollection();
 
         public MauiApp Build() => new MauiApp(Services.BuildServiceProvider());
-    }
-
-    /// <summary>The fonts the app registers; nothing draws text with them here.</summary>
-    public interface IFontCollection { }
-
-    public static class FontCollectionExtensions
-    {
-        public static IFontCollection AddFont(this IFontCollection fontCollection, string filename, string alias = null) => fontCollection;
-    }
-
-    public static class FontsMauiAppBuilderExtensions
-    {
-        sealed class Fonts : IFontCollection { }
-
-        public static MauiAppBuilder ConfigureFonts(this MauiAppBuilder builder, Action<IFontCollection> configureDelegate)
-        {
-            configureDelegate?.Invoke(new Fonts());
-            return builder;
-        }
     }
 }
 

@@ -14,7 +14,6 @@ namespace Microsoft.Maui
         static IPlatformApplication Current { get; set; }
 
         IServiceProvider Services { get; }
-        Application Application { get; }
     }
 
     public abstract class MauiApplication : Android.Content.Context, IPlatformApplication
@@ -24,7 +23,6 @@ namespace Microsoft.Maui
         protected abstract MauiApp CreateMauiApp();
 
         public IServiceProvider Services { get; private set; }
-        public Application Application { get; private set; }
 
         /// <summary>Starts the app: the UI thread's context, the services, then the app (whose constructor sets MainPage).</summary>
         public virtual void OnCreate()
@@ -33,7 +31,7 @@ namespace Microsoft.Maui
             {
                 Services = CreateMauiApp().Services;
                 IPlatformApplication.Current = this;
-                Application = Services.GetRequiredService<Application>();
+                Services.GetRequiredService<Application>();
             });
         }
     }
@@ -43,9 +41,7 @@ namespace Microsoft.Maui
         /// <summary>Shows the application's window: the console screen on stdin/stdout until end of input or "quit".</summary>
         public virtual void OnCreate(Bundle savedInstanceState)
         {
-            var screen = new ConsoleScreen();
-            ConsoleScreen.Current = screen;
-            screen.Run(Console.In, Console.Out);
+            new ConsoleScreen().Run(Console.In, Console.Out);
         }
     }
 }

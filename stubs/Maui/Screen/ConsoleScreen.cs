@@ -10,9 +10,6 @@ namespace Microsoft.Maui.Screen
 {
     public sealed class ConsoleScreen
     {
-        /// <summary>The screen the activity shows (tests may create their own).</summary>
-        public static ConsoleScreen Current { get; set; }
-
         /// <summary>One numbered line of the last render: what a ref can name.</summary>
         sealed class Item
         {
@@ -79,12 +76,7 @@ namespace Microsoft.Maui.Screen
         static Page CurrentPage()
         {
             var main = Application.Current?.MainPage;
-            if (main is Shell shell) return shell.CurrentPage;
-            if (main == null) return null;
-            var nav = main.Navigation;
-            if (nav.ModalStack.Count > 0) return nav.ModalStack[^1];
-            if (nav.NavigationStack.Count > 0) return nav.NavigationStack[^1];
-            return main;
+            return main is Shell shell ? shell.CurrentPage : main;
         }
 
         // ---------------------------------------------------------------- rendering
@@ -151,7 +143,7 @@ namespace Microsoft.Maui.Screen
                         Add(sb, indent, new Item { Type = "feature", Text = $"{i}: {features[i]}", Owner = map, FeatureIndex = i, Element = e });
                     return;
                 case Label label:
-                    Add(sb, indent, Line(LabelText(label)));
+                    Add(sb, indent, Line(label.Text));
                     return;
                 case Button button:
                     Add(sb, indent, Line(button.Text));
@@ -172,9 +164,6 @@ namespace Microsoft.Maui.Screen
                     return;
                 case Switch toggle:
                     Add(sb, indent, Line(Mark(toggle.IsToggled)));
-                    return;
-                case RadioButton radio:
-                    Add(sb, indent, Line($"{Mark(radio.IsChecked)} {radio.Content}".TrimEnd()));
                     return;
                 case Image image:
                     // icons are skipped; tappable images and photos (a file path or an address) are listed
@@ -227,13 +216,6 @@ namespace Microsoft.Maui.Screen
 
         static string Mark(bool on) => on ? "[x]" : "[ ]";
 
-        static string LabelText(Label label)
-        {
-            if (label.FormattedText != null)
-                return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
-            return label.Text;
-        }
-
         static string SourceText(ImageSource source) => source switch
         {
             null => "",
@@ -247,12 +229,7 @@ namespace Microsoft.Maui.Screen
 
         static string WebText(WebView web)
         {
-            string html = web.Source switch
-            {
-                HtmlWebViewSource h => h.Html,
-                UrlWebViewSource u => u.Url,
-                _ => web.Source?.ToString(),
-            };
+            string html = (web.Source as HtmlWebViewSource)?.Html;
             if (html == null) return "";
             html = Regex.Replace(html, "<(script|style)[^>]*>.*?</\\1>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             html = Regex.Replace(html, "<[^>]*>", " ");
@@ -321,7 +298,6 @@ namespace Microsoft.Maui.Screen
                         {
                             case CheckBox c: c.IsChecked = !c.IsChecked; break;
                             case Switch s: s.IsToggled = !s.IsToggled; break;
-                            case RadioButton r: r.IsChecked = true; break;
                             default: throw new ScreenError($"{Describe(target)} cannot be checked");
                         }
                         return null;
@@ -456,16 +432,14 @@ namespace Microsoft.Maui.Screen
             section.CurrentItem = content;
             item.CurrentItem = section;
             shell.CurrentItem = item;
-            shell.FlyoutIsPresented = false;
         }
 
         static void Back()
         {
             var main = Application.Current?.MainPage ?? throw new ScreenError("no page");
             var nav = main is Shell shell ? shell.CurrentPage?.Navigation ?? shell.Navigation : main.Navigation;
-            if (nav.ModalStack.Count == 0 && nav.NavigationStack.Count <= 1) throw new ScreenError("nothing to go back to");
-            if (nav.ModalStack.Count > 0) nav.PopModalAsync();
-            else nav.PopAsync();
+            if (nav.NavigationStack.Count <= 1) throw new ScreenError("nothing to go back to");
+            nav.PopAsync();
         }
     }
 }

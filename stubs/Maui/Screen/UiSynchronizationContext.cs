@@ -38,9 +38,6 @@ namespace Microsoft.Maui.Screen
             ActivitySource.AddActivityListener(httpListener);
         }
 
-        /// <summary>async-void operations started and not yet completed.</summary>
-        public int OutstandingOperations => Volatile.Read(ref operations);
-
         public override SynchronizationContext CreateCopy() => this;
 
         public override void Post(SendOrPostCallback d, object state)
@@ -84,8 +81,6 @@ namespace Microsoft.Maui.Screen
 
         /// <summary>Pumps posted callbacks until the queue is empty, no async-void operation or request is outstanding
         /// (or the app waits on a UserRequest), and nothing new came for QuietPeriod; at most MaxWait.</summary>
-        public void RunUntilIdle() => Run(() => { });
-
         void Pump()
         {
             var deadline = Stopwatch.GetTimestamp() + (long)(MaxWait.TotalSeconds * Stopwatch.Frequency);

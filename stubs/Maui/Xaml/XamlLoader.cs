@@ -30,13 +30,6 @@ namespace Microsoft.Maui.Controls.Xaml
             XamlLoader.Load(view, text, callingType.Assembly, resource);
             return view;
         }
-
-        /// <summary>Inflates the given XAML text onto <paramref name="view"/>.</summary>
-        public static TXaml LoadFromXaml<TXaml>(this TXaml view, string xaml)
-        {
-            XamlLoader.Load(view, xaml, view.GetType().Assembly, "");
-            return view;
-        }
     }
 
     public class XamlParseException : Exception
@@ -47,9 +40,7 @@ namespace Microsoft.Maui.Controls.Xaml
     static class XamlLoader
     {
         const string MauiNs = "http://schemas.microsoft.com/dotnet/2021/maui";
-        const string FormsNs = "http://xamarin.com/schemas/2014/forms";
         const string XNs = "http://schemas.microsoft.com/winfx/2009/xaml";
-        const string XNs2006 = "http://schemas.microsoft.com/winfx/2006/xaml";
 
         static readonly Dictionary<Assembly, Dictionary<string, string>> classIndex = new();
         static readonly Dictionary<string, Type> typeCache = new();
@@ -168,7 +159,7 @@ namespace Microsoft.Maui.Controls.Xaml
 
             void Register(XElement el, object obj)
             {
-                var name = el.Attribute(XName.Get("Name", XNs))?.Value ?? el.Attribute(XName.Get("Name", XNs2006))?.Value;
+                var name = el.Attribute(XName.Get("Name", XNs))?.Value;
                 if (name == null) return;
                 if (names.FindByName(name) == null) names.RegisterName(name, obj);
                 if (obj is Element e && e.StyleId == null) e.StyleId = name;
@@ -193,7 +184,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 {
                     if (a.IsNamespaceDeclaration) continue;
                     var ns = a.Name.NamespaceName;
-                    if (ns == XNs || ns == XNs2006) continue;
+                    if (ns == XNs) continue;
                     var name = a.Name.LocalName;
                     if (obj is Style && name == "TargetType") continue;
                     if (obj is ResourceDictionary d && name == "Source") { LoadSource(d, a.Value); continue; }
@@ -213,13 +204,6 @@ namespace Microsoft.Maui.Controls.Xaml
                     var ev = type.GetEvent(name);
                     if (ev != null) { HookEvent(obj, ev, a.Value); continue; }
                     SetProperty(obj, name, Value(a.Value, el), el);
-                }
-
-                var texts = el.Nodes().OfType<XText>().Select(t => t.Value).Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
-                if (texts.Count > 0)
-                {
-                    var cp = ContentProperty(type) ?? throw new XamlParseException($"{resourceName}: {type.Name} takes no text content.");
-                    SetProperty(obj, cp, string.Concat(texts).Trim(), el);
                 }
 
                 var contentChildren = new List<object>();
@@ -310,7 +294,7 @@ namespace Microsoft.Maui.Controls.Xaml
 
             static string ContentProperty(Type type) => type.GetCustomAttribute<ContentPropertyAttribute>(true)?.Name;
 
-            /// <summary>&lt;Owner.Property&gt; … &lt;/Owner.Property&gt;: the object's own property, or an attached one.</summary>
+            /// <summary>&lt;Owner.Property&gt; … &lt;/Owner.Property&gt;: the object's own property.</summary>
             void SetPropertyElement(object obj, XElement pe)
             {
                 var full = pe.Name.LocalName;
@@ -325,10 +309,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 }
                 var children = new List<object>();
                 foreach (var c in pe.Elements()) { children.Add(Create(c)); Key(c, children); }
-                var text = string.Concat(pe.Nodes().OfType<XText>().Select(t => t.Value)).Trim();
-                if (children.Count == 0 && text.Length > 0) children.Add(text);
                 if (owner.IsInstanceOfType(obj) && FindProperty(obj.GetType(), prop) != null) { AssignOrAdd(obj, prop, children, pe); return; }
-                if (children.Count == 1) { SetAttached(obj, owner, prop, children[0], pe); return; }
                 throw new XamlParseException($"{resourceName}: cannot set {full}.");
             }
 
@@ -367,19 +348,11 @@ namespace Microsoft.Maui.Controls.Xaml
                 if (pi != null && pi.CanWrite)
                 {
                     pi.SetValue(obj, ValueConverter.To(value, pi.PropertyType, pi));
-                    if (name == "Style" && value is Style style) ApplyStyle(obj, style, el);
                     return;
                 }
                 var bp2 = FindBindableProperty(type, name);
                 if (bp2 != null && obj is BindableObject bo) { bo.SetValue(bp2, ValueConverter.To(value, bp2.ReturnType, null)); return; }
                 throw new XamlParseException($"{resourceName}: {type.Name} has no property {name}.");
-            }
-
-            void ApplyStyle(object obj, Style style, XElement el)
-            {
-                if (style.BasedOn != null) ApplyStyle(obj, style.BasedOn, el);
-                foreach (var s in style.Setters.Where(s => s.Property != null && s.Property.PropertyName != "VisualStateGroups"))
-                    if (FindProperty(obj.GetType(), s.Property.PropertyName) != null) SetProperty(obj, s.Property.PropertyName, s.Value, el);
             }
 
             void SetAttached(object obj, Type owner, string prop, object value, XElement el)
@@ -409,8 +382,7 @@ namespace Microsoft.Maui.Controls.Xaml
             {
                 int dot = name.IndexOf('.');
                 if (dot > 0) return FindBindableProperty(ResolveType(el.Name.NamespaceName, name.Substring(0, dot), el), name.Substring(dot + 1));
-                return setterTarget == null ? null : FindBindableProperty(setterTarget, name)
-                    ?? (FindProperty(setterTarget, name) is PropertyInfo pi ? BindableProperty.Create(name, pi.PropertyType, setterTarget) : null);
+                return setterTarget == null ? null : FindBindableProperty(setterTarget, name);
             }
 
             void LoadSource(ResourceDictionary target, string source)
@@ -446,15 +418,8 @@ namespace Microsoft.Maui.Controls.Xaml
                     case "Binding":
                         var b = new Binding(Arg("Path") ?? positional.FirstOrDefault() ?? ".");
                         if (Arg("StringFormat") is string f) b.StringFormat = f;
-                        if (Arg("Mode") is string m) b.Mode = Enum.Parse<BindingMode>(m);
-                        if (Arg("Source") is string src) b.Source = Value(src, el);
-                        if (Arg("Converter") is string conv) b.Converter = Value(conv, el) as IValueConverter;
-                        if (Arg("ConverterParameter") is string cp) b.ConverterParameter = Value(cp, el);
-                        if (Arg("FallbackValue") is string fb) b.FallbackValue = Value(fb, el);
-                        if (Arg("TargetNullValue") is string tn) b.TargetNullValue = Value(tn, el);
                         return b;
                     case "StaticResource":
-                    case "DynamicResource":
                         return Resource(Arg("Key") ?? positional.First());
                     case "x:Static":
                         var member = Arg("Member") ?? positional.First();
@@ -467,16 +432,6 @@ namespace Microsoft.Maui.Controls.Xaml
                         return fi.GetValue(null);
                     case "DataTemplate":
                         return new DataTemplate(ResolveTypeName(Arg("TypeName") ?? positional.First(), el));
-                    case "x:Null":
-                        return null;
-                    case "x:Type":
-                        return ResolveTypeName(Arg("TypeName") ?? positional.First(), el);
-                    case "x:Reference":
-                        return names.FindByName(Arg("Name") ?? positional.First());
-                    case "OnPlatform":
-                        return Value(Arg("Android") ?? Arg("Default") ?? "", el);
-                    case "AppThemeBinding":
-                        return Value(Arg("Light") ?? Arg("Default") ?? "", el);
                     default:
                         throw new XamlParseException($"{resourceName}: unknown markup extension {{{name}}}.");
                 }
@@ -552,42 +507,11 @@ namespace Microsoft.Maui.Controls.Xaml
                 var key = xmlns + "|" + name + "|" + assembly.FullName;
                 lock (typeCache) if (typeCache.TryGetValue(key, out var cached)) return cached;
                 Type found = null;
-                if (xmlns == MauiNs || xmlns == FormsNs || string.IsNullOrEmpty(xmlns))
-                {
-                    var controls = typeof(Element).Assembly;
-                    foreach (var ns in new[] { "Microsoft.Maui.Controls", "Microsoft.Maui.Controls.Shapes", "Microsoft.Maui", "Microsoft.Maui.Layouts", "Microsoft.Maui.Controls.Xaml" })
-                        found ??= controls.GetType(ns + "." + name) ?? controls.GetType(ns + "." + name + "Extension");
-                    found ??= typeof(Color).Assembly.GetType("Microsoft.Maui.Graphics." + name);
-                }
-                else if (xmlns == XNs || xmlns == XNs2006)
-                {
-                    found = name switch
-                    {
-                        "String" => typeof(string), "Int32" => typeof(int), "Double" => typeof(double), "Boolean" => typeof(bool),
-                        "Single" => typeof(float), "Int64" => typeof(long), "Decimal" => typeof(decimal), "Object" => typeof(object),
-                        "Char" => typeof(char), "Byte" => typeof(byte), "TimeSpan" => typeof(TimeSpan), "Uri" => typeof(Uri),
-                        _ => null,
-                    };
-                }
-                else if (xmlns.StartsWith("clr-namespace:") || xmlns.StartsWith("using:"))
-                {
-                    var spec = xmlns.Substring(xmlns.IndexOf(':') + 1).Split(';');
-                    var clrNs = spec[0];
-                    var asmName = spec.Skip(1).FirstOrDefault(p => p.StartsWith("assembly="))?.Substring("assembly=".Length);
-                    var candidates = new List<Assembly> { assembly };
-                    if (asmName != null)
-                    {
-                        var loaded = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == asmName);
-                        if (loaded == null) { try { loaded = Assembly.Load(asmName); } catch (Exception) { } }
-                        if (loaded != null) candidates.Insert(0, loaded);
-                    }
-                    candidates.AddRange(AppDomain.CurrentDomain.GetAssemblies());
-                    foreach (var a in candidates)
-                    {
-                        found = a.GetType(clrNs + "." + name);
-                        if (found != null) break;
-                    }
-                }
+                if (xmlns == MauiNs)
+                    found = typeof(Element).Assembly.GetType("Microsoft.Maui.Controls." + name)
+                            ?? typeof(Color).Assembly.GetType("Microsoft.Maui.Graphics." + name);
+                else if (xmlns.StartsWith("clr-namespace:"))   // the app's own types ({DataTemplate views:HomePage})
+                    found = assembly.GetType(xmlns.Substring("clr-namespace:".Length).Split(';')[0] + "." + name);
                 if (found == null) throw new XamlParseException($"{resourceName}: type {name} not found in xmlns {xmlns}.");
                 lock (typeCache) typeCache[key] = found;
                 return found;
@@ -654,65 +578,42 @@ namespace Microsoft.Maui.Controls.Xaml
                 throw new FormatException($"\"{s}\" is not a number.");
             }
             if (t.IsEnum) return Enum.Parse(t, s.Replace('|', ','), true);
-            if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(s, t, inv);
+            if (t.IsPrimitive) return System.Convert.ChangeType(s, t, inv);
             if (t == typeof(Color)) return ParseColor(s);
-            if (typeof(Brush).IsAssignableFrom(t)) return new SolidColorBrush(ParseColor(s));
             if (t == typeof(Thickness))
             {
                 var n = Numbers(s);
                 return n.Length switch { 1 => new Thickness(n[0]), 2 => new Thickness(n[0], n[1]), 4 => new Thickness(n[0], n[1], n[2], n[3]), _ => throw new FormatException($"Thickness \"{s}\"") };
             }
-            if (t == typeof(CornerRadius))
-            {
-                var n = Numbers(s);
-                return n.Length == 1 ? new CornerRadius(n[0]) : new CornerRadius(n[0], n[1], n[2], n[3]);
-            }
             if (t == typeof(LayoutOptions))
                 return typeof(LayoutOptions).GetField(s.Replace("LayoutOptions.", ""), BindingFlags.Public | BindingFlags.Static)?.GetValue(null)
                        ?? throw new FormatException($"LayoutOptions \"{s}\"");
             if (t == typeof(GridLength)) return GridLength.Parse(s);
-            if (t == typeof(RowDefinitionCollection)) return RowDefinitionCollection.Parse(s);
             if (t == typeof(ColumnDefinitionCollection)) return ColumnDefinitionCollection.Parse(s);
             if (t == typeof(Rect)) { var n = Numbers(s); return new Rect(n[0], n[1], n[2], n[3]); }
             if (t == typeof(Point)) { var n = Numbers(s); return new Point(n[0], n[1]); }
-            if (t == typeof(Size)) { var n = Numbers(s); return new Size(n[0], n.Length > 1 ? n[1] : n[0]); }
             if (typeof(ImageSource).IsAssignableFrom(t)) return (ImageSource)s;
-            if (typeof(WebViewSource).IsAssignableFrom(t)) return new UrlWebViewSource { Url = s };
             if (t == typeof(Keyboard))
                 return typeof(Keyboard).GetProperty(s.Replace("Keyboard.", ""), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null)
                        ?? throw new FormatException($"Keyboard \"{s}\"");
-            if (t == typeof(Uri)) return new Uri(s, UriKind.RelativeOrAbsolute);
-            if (t == typeof(TimeSpan)) return TimeSpan.Parse(s, inv);
-            if (t == typeof(Type)) return Type.GetType(s) ?? throw new FormatException($"Type \"{s}\"");
-            var op = t.GetMethods(BindingFlags.Public | BindingFlags.Static)
-                .FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == t && m.GetParameters()[0].ParameterType == typeof(string));
-            if (op != null) return op.Invoke(null, new object[] { s });
-            var parse = t.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, new[] { typeof(string) });
-            if (parse != null) return parse.Invoke(null, new object[] { s });
             throw new FormatException($"Cannot convert \"{s}\" to {t.Name}.");
         }
 
         static double[] Numbers(string s) =>
             s.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(p => double.Parse(p, NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
 
-        /// <summary>A colour by name (Colors.*) or by "#rgb", "#argb", "#rrggbb", "#aarrggbb".</summary>
+        /// <summary>A colour by name (Colors.*) or by "#rrggbb".</summary>
         public static Color ParseColor(string s)
         {
             s = s.Trim();
-            if (s.StartsWith("Colors.")) s = s.Substring(7);
             var named = typeof(Colors).GetField(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
             if (named != null) return (Color)named.GetValue(null);
-            if (s.Equals("Default", StringComparison.OrdinalIgnoreCase)) return null;
-            if (s.StartsWith("#"))
+            if (s.Length == 7 && s[0] == '#')
             {
-                var h = s.Substring(1);
-                if (h.Length == 3 || h.Length == 4) h = string.Concat(h.Select(c => new string(c, 2)));
-                uint v = uint.Parse(h, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-                if (h.Length == 6) return Color.FromRgba((byte)(v >> 16), (byte)(v >> 8), (byte)v, (byte)255);
-                // XAML's 8-digit form is #AARRGGBB.
-                return Color.FromRgba((byte)(v >> 16), (byte)(v >> 8), (byte)v, (byte)(v >> 24));
+                uint v = uint.Parse(s.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+                return Color.FromRgba((byte)(v >> 16), (byte)(v >> 8), (byte)v, (byte)255);
             }
-            return Color.Parse(s);
+            throw new FormatException($"Colour \"{s}\"");
         }
     }
 }
@@ -720,13 +621,12 @@ namespace Microsoft.Maui.Controls.Xaml
 namespace Microsoft.Maui.Controls.Xaml
 {
     [Flags]
-    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
+    public enum XamlCompilationOptions { Compile = 2 }
 
     /// <summary>Asks for compiled XAML; here all XAML is loaded at run time, so it changes nothing.</summary>
     [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class, Inherited = false)]
     public sealed class XamlCompilationAttribute : Attribute
     {
-        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
-        public XamlCompilationOptions XamlCompilationOptions { get; set; }
+        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { }
     }
 }
