@@ -39,7 +39,7 @@ public sealed class AppFixture : IDisposable
     {
         while (UserRequest.Current is { } request)
             Do("answer " + (request.Buttons.Count > 0 ? request.Buttons[^1] : "cancel"));
-        while (Shell.Current.Navigation.ModalStack.Count > 0 || Shell.Current.Navigation.NavigationStack.Count > 1)
+        while (Shell.Current.Navigation.NavigationStack.Count > 1)
             Do("back");
     }
 

@@ -130,16 +130,8 @@ namespace Microsoft.Maui.Controls
         public bool HasShadow { get; set; } = true;
     }
 
-    [ContentProperty(nameof(Content))]
-    public class ScrollView : View
+    public class ScrollView : ContentView
     {
-        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
-            propertyChanged: (b, o, n) => { ((Element)b).RemoveLogicalChild(o as Element); ((Element)b).AddLogicalChild(n as Element); });
-
-        public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ScrollOrientation Orientation { get; set; }
-        public Thickness Padding { get; set; }
-
-        protected override IEnumerable<Element> VisualChildren { get { if (Content != null) yield return Content; } }
     }
 }

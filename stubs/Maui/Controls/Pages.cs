@@ -6,7 +6,6 @@ namespace Microsoft.Maui.Controls
     public interface INavigation
     {
         IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
         Task PushAsync(Page page);
         Task<Page> PopAsync();
     }
@@ -28,9 +27,6 @@ namespace Microsoft.Maui.Controls
         {
             get { var r = root(); var l = new List<Page>(); if (r != null) l.Add(r); l.AddRange(Stack); return l; }
         }
-
-        /// <summary>The app pushes no modal pages.</summary>
-        public IReadOnlyList<Page> ModalStack => Array.Empty<Page>();
 
         void Change(Action action)
         {
@@ -88,7 +84,6 @@ namespace Microsoft.Maui.Controls
         }
 
         public IReadOnlyList<Page> NavigationStack => Target.NavigationStack;
-        public IReadOnlyList<Page> ModalStack => Target.ModalStack;
         public Task PushAsync(Page p) => Target.PushAsync(p);
         public Task<Page> PopAsync() => Target.PopAsync();
     }

@@ -1,6 +1,7 @@
 // Stand-in for .NET MAUI's run-time XAML loader (Microsoft.Maui.Controls.Xaml): LoadFromXaml inflates the
 // embedded XAML of a class onto its instance — elements, content properties, property elements, attached
 // properties, type conversion, markup extensions, x:Name, events by handler name, resources. Written for this project.
+using System.Collections.Immutable;
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
@@ -85,20 +86,10 @@ namespace Microsoft.Maui.Controls.Xaml
             var doc = XDocument.Parse(xaml);
             var scope = new NameScope();
             if (root is BindableObject b && NameScope.GetNameScope(b) == null) NameScope.SetNameScope(b, scope);
-            var ctx = new Context(assembly, resourceName, root, (root is BindableObject bo ? NameScope.GetNameScope(bo) : null) ?? scope, ImmutableStack.Empty);
+            var ctx = new Context(assembly, resourceName, root, (root is BindableObject bo ? NameScope.GetNameScope(bo) : null) ?? scope, ImmutableStack<ResourceDictionary>.Empty);
             try { ctx.Fill(root, doc.Root); }
             catch (XamlParseException) { throw; }
             catch (Exception e) { throw new XamlParseException($"{resourceName}: {e.Message}", e); }
-        }
-
-        /// <summary>The resource dictionaries in scope, innermost first.</summary>
-        sealed class ImmutableStack
-        {
-            public static readonly ImmutableStack Empty = new(null, null);
-            public readonly ResourceDictionary Head; public readonly ImmutableStack Tail;
-            ImmutableStack(ResourceDictionary head, ImmutableStack tail) { Head = head; Tail = tail; }
-            public ImmutableStack Push(ResourceDictionary d) => new(d, this);
-            public IEnumerable<ResourceDictionary> All() { for (var s = this; s.Head != null; s = s.Tail) yield return s.Head; }
         }
 
         sealed class Context
@@ -107,10 +98,10 @@ namespace Microsoft.Maui.Controls.Xaml
             readonly string resourceName;
             readonly object root;
             readonly INameScope names;
-            ImmutableStack resources;
+            ImmutableStack<ResourceDictionary> resources; // the resource dictionaries in scope, innermost first
             Type setterTarget;
 
-            public Context(Assembly assembly, string resourceName, object root, INameScope names, ImmutableStack resources)
+            public Context(Assembly assembly, string resourceName, object root, INameScope names, ImmutableStack<ResourceDictionary> resources)
             {
                 this.assembly = assembly; this.resourceName = resourceName; this.root = root; this.names = names; this.resources = resources;
             }
@@ -439,7 +430,7 @@ namespace Microsoft.Maui.Controls.Xaml
 
             object Resource(string key)
             {
-                foreach (var d in resources.All())
+                foreach (var d in resources)
                     if (d.TryGetValue(key, out var v)) return v;
                 if (root is Element e && e.TryFindResource(key, out var v2)) return v2;
                 if (Application.Current?.Resources.TryGetValue(key, out var v3) == true) return v3;
