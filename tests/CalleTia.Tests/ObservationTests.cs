@@ -316,9 +316,9 @@ public class ObservationTests(AppFixture app)
         Assert.Matches(@"Image - \S+/landslide1\.jpg", app.Do("tap btnPhotos"));
     }
 
-    // J13
+    // J13, with the traffic and infrastructure steps skipped: saved, exported and read back from the server
     [Fact]
-    public void NewObservationAtAServerObservationsPlaceIsSavedThere()
+    public void NewObservationAtAServerObservationsPlaceIsSavedThereAndExported()
     {
         app.SignedIn();
         OpenFromServer("Mataruska Banja cut");
@@ -327,12 +327,21 @@ public class ObservationTests(AppFixture app)
         Assert.Contains("Label lblCurrentLatLong Current location: 43.655 20.745", screen);
         Assert.Contains("Entry eLocationName \"Mataruska Banja cut\"", screen);
         Assert.Contains("Entry eLsgName \"Kraljevo\"", screen);
-        foreach (var command in "tap btnSkip|tap btnSkip|tap btnSkip|tap btnSubmitObservation|answer OK".Split('|'))
+        foreach (var command in "tap Flood|type eFLfloodwaywidth 40|type eFLfringewidth 12|type eFLlvlabovenormal 1.5|type eFLlvlaboveroad 0.3|tap frqImage1|check cbFLtrigger3|tap activitiImage2|tap btnNext|tap btnSkip|tap btnSkip|tap btnSubmitObservation|answer OK".Split('|'))
             app.Do(command);
 
         var saved = Mine("Mataruska Banja cut");
         Assert.Equal(Guid.Parse("10000000-0000-4000-8000-000000000006"), saved.Geolocation_uuid);
         Assert.Equal((1, 43.655, 20.745), (saved.Lsgid, saved.Lat, saved.Lon));
         Assert.Contains("Label eLocation Mataruska Banja cut", OpenMine("Mataruska Banja cut"));
+        app.Do("back");
+
+        Assert.Contains("ALERT Export data: Data exported successfully. [OK]", Export("Mataruska Banja cut"));
+        app.Do("answer OK");
+        Assert.Matches(@"- Mataruska Banja cut\s+#\d+ Label - " + DateTime.Now.ToString("yyyy-MM-dd"), Observations("btnAllObs"));
+        OpenFromServer("Mataruska Banja cut");
+        screen = app.Do("tap btnHazards");
+        Assert.Contains("Label - River overflow", screen);
+        Assert.DoesNotContain("Label - Landslide", screen);
     }
 }

@@ -321,7 +321,8 @@ namespace CalleTia.Services
 
             _item.Traffic = itemObs.ObservationList.FirstOrDefault().TrafficObject;
             _item.Infrastructure = itemObs.ObservationList.FirstOrDefault().InfrastructureObject;
-            _item.Infrastructure.AffectedRoad = _item.Infrastructure.AffectedRoadList == null ? null : string.Join(",", _item.Infrastructure.AffectedRoadList);            
+            if (_item.Infrastructure != null)
+                _item.Infrastructure.AffectedRoad = _item.Infrastructure.AffectedRoadList == null ? null : string.Join(",", _item.Infrastructure.AffectedRoadList);            
 
             _item.multimediaList = itemObs.ObservationList.FirstOrDefault().MultimedijaList;
             return _item;
@@ -440,7 +441,7 @@ namespace CalleTia.Services
                 _geolocation.IsExported = true;
                 
                 ItemObservation ItemObservationForExport = DbService.GetWholeObservation(_geolocation.Geolocation_uuid);
-                if (!string.IsNullOrEmpty(ItemObservationForExport.Infrastructure.AffectedRoad))
+                if (ItemObservationForExport.Infrastructure != null && !string.IsNullOrEmpty(ItemObservationForExport.Infrastructure.AffectedRoad))
                 {
                     ItemObservationForExport.Infrastructure.AffectedRoadList = ItemObservationForExport.Infrastructure.AffectedRoad.Split(',').Select(int.Parse).ToArray();
                 }
