@@ -35,16 +35,18 @@ namespace CalleTia
         private bool LoadConfig()
         {
             Model.Konfiguracija config = GetConfig();
+            if (config == null)
+                return false;
             Model.Konfiguracija konfiguracija = DbService.GetKonfiguracija(config.ConfigID);
             if (konfiguracija==null)
             {
-                DbService.AddKonfiguracija(config);
-                GetOpstine();
+                if (GetOpstine())
+                    DbService.AddKonfiguracija(config);
             }else if (!config.OpstineVersion.Equals(konfiguracija.OpstineVersion))
             {
-                DbService.UpdateKonfiguracija(config);
                 //Get from opstine
-                GetOpstine();
+                if (GetOpstine())
+                    DbService.UpdateKonfiguracija(config);
             }
 
             return true;
@@ -78,7 +80,7 @@ namespace CalleTia
                 }
                 catch (Exception)
                 {
-                    throw;
+                    return null;
                 }
 
                 return konfiguracija;
@@ -94,6 +96,8 @@ namespace CalleTia
 
                 oLanguage = DbService.GetLng();
             }
+            if (oLanguage == null)
+                oLanguage = new OLanguage { Code = "en" };
 
             ConfigParam.AppLanguage = oLanguage.Code;
             string text = $"{oLanguage.Code}" + ".json";
@@ -169,7 +173,7 @@ namespace CalleTia
             ConfigParam.GlossaryDataAuth = lang;
         }
 
-        private void GetOpstine()
+        private bool GetOpstine()
         {
             using (WebClient wc = new WebClient())
             {
@@ -197,6 +201,7 @@ namespace CalleTia
                         }
 
                         DbService.UpdateNewOpstina(opstinas);
+                        return true;
                     }
                 }
                 catch (Exception ex)
@@ -204,6 +209,7 @@ namespace CalleTia
 
                 }
             }
+            return false;
         }
 
         private void GetAllFromWeb()

@@ -59,8 +59,17 @@ namespace CalleTia
             string username = eREGusername.Text;
             string password = eREGpass.Text;
 
-            string result = await SignUpAsync(firstName, lastName, email, phoneNumber, opstinaIds, username, password);
-            string message = string.Empty;
+            string result;
+            string error = string.Empty;
+            try
+            {
+                result = await SignUpAsync(firstName, lastName, email, phoneNumber, opstinaIds, username, password);
+            }
+            catch (Exception ex)
+            {
+                result = error = ex.Message;
+            }
+            string message = error;
             if (result.Equals("200"))
             {
                 message = _registersuccess;

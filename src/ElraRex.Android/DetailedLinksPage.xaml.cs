@@ -16,7 +16,19 @@ public partial class DetailedLinksPage : ContentPage
 
 	private async void SetUpLink(int id)
     {
-        OLinks _link = await GetOneGL(id);
+        OLinks _link = null;
+        try
+        {
+            _link = await GetOneGL(id);
+        }
+        catch (Exception)
+        {
+        }
+        if (_link == null)
+        {
+            await DisplayAlert(ConfigParam.GlossaryData.dm_global.options[3].term, ConfigParam.GlossaryData.lbls.options[42].term, "OK");
+            return;
+        }
         eLinkId.Text = Convert.ToString(_link.linkid);
         eOsmId.Text = _link.osm_id;
         eFClass.Text = _link.fclass;

@@ -39,9 +39,19 @@ public partial class LinksPage : ContentPage
         pREGmunicipality.SelectedIndex = 0;
     }
 
-    private void GetAllFromWeb()
+    private async void GetAllFromWeb()
     {
-        GetAllFromWebAsync();
+        try
+        {
+            await GetAllFromWebAsync();
+        }
+        catch (Exception ex)
+        {
+            LoadSymbolAllO.IsRunning = false;
+            LoadSymbolAllO.IsEnabled = false;
+            LoadSymbolAllO.IsVisible = false;
+            await DisplayAlert(ConfigParam.GlossaryData.dm_global.options[3].term, ex.Message + " " + ConfigParam.GlossaryData.lbls.options[42].term, "OK");
+        }
     }
 
     private async Task<List<OLinks>?> GetAllFromWebAsync()
@@ -82,6 +92,8 @@ public partial class LinksPage : ContentPage
     private async void LinksList_SelectionChanged(object sender, Microsoft.Maui.Controls.SelectionChangedEventArgs e)
     {
         var model = e.CurrentSelection.FirstOrDefault() as OLinks;
+        if (model == null)
+            return;
         await Navigation.PushAsync(new DetailedLinksPage(model.linkid));
     }
 

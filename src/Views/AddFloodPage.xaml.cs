@@ -71,7 +71,7 @@ public partial class AddFloodPage : ContentPage
         forestLand.FloodTrigger = floodTrigger.Length > 0 ? floodTrigger.Remove(floodTrigger.Length - 1, 1) : floodTrigger;
         forestLand.ProStatus = CheckedActivity;
         forestLand.InstallDate = eFLAppDateR.Text;
-        forestLand.InstallCost = !String.IsNullOrEmpty(eFLAppDateEUR.Text) ? Convert.ToInt32(eFLAppDateEUR.Text) : null;
+        forestLand.InstallCost = !String.IsNullOrEmpty(eFLAppDateEUR.Text) ? Convert.ToInt32(Convert.ToDouble(eFLAppDateEUR.Text)) : null;
         if (!FLGuid.HasValue) {
             forestLand.Flood_uuid = Guid.NewGuid();
         }
@@ -82,6 +82,7 @@ public partial class AddFloodPage : ContentPage
             forestLand.Flood_uuid = (Guid)FLGuid;
         }
         ConfigParam.NewObservationObject.FloodList.Add(forestLand);
+        FLGuid = forestLand.Flood_uuid;
     }
 
     private void SetUpFieldsForEdit(object hguid, bool isEditForm)
@@ -347,7 +348,7 @@ public partial class AddFloodPage : ContentPage
         forestLand.FloodTrigger = floodTrigger.Length > 0 ? floodTrigger.Remove(floodTrigger.Length - 1, 1) : floodTrigger;
         forestLand.ProStatus = CheckedActivity;
         forestLand.InstallDate = eFLAppDateR.Text;
-        forestLand.InstallCost = !String.IsNullOrEmpty(eFLAppDateEUR.Text) ? Convert.ToInt32(eFLAppDateEUR.Text) : null;
+        forestLand.InstallCost = !String.IsNullOrEmpty(eFLAppDateEUR.Text) ? Convert.ToInt32(Convert.ToDouble(eFLAppDateEUR.Text)) : null;
         if (FLGuid.HasValue)
         {
             forestLand.Flood_uuid = (Guid)FLGuid;

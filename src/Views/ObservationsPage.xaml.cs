@@ -115,9 +115,19 @@ public partial class ObservationsPage : ContentPage
     }
     // Calls service to get the list of observations from the server
     // Sets the source of the 'AllObs' CollectionView
-    private void GetAllFromWeb()
+    private async void GetAllFromWeb()
     {
-        GetAllFromWebAsync();
+        try
+        {
+            await GetAllFromWebAsync();
+        }
+        catch (Exception ex)
+        {
+            LoadSymbolAllO.IsRunning = false;
+            LoadSymbolAllO.IsEnabled = false;
+            LoadSymbolAllO.IsVisible = false;
+            await DisplayAlert(ConfigParam.GlossaryData.dm_global.options[3].term, ex.Message + " " + _tryagain, "OK");
+        }
     }
     // Sets the source of the 'AllObs' CollectionView
     async Task<List<HelpItemObservation>> GetAllFromWebAsync()

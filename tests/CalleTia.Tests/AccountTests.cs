@@ -56,6 +56,21 @@ public class AccountTests(AppFixture app)
         }
     }
 
+    [Fact]
+    public void WithoutTheServerSignInAndRegisterShowTheErrorAndTheFormAgain()
+    {
+        app.SignedOut();
+        app.Do("type eLIuser marko");
+        app.Do("type eLIpass Marko123!");
+        var screen = app.Offline(() => app.Do("tap bLIsignin"), "Login: Connection refused");
+        Assert.Contains("Button bLIsignin Sign in", screen);
+
+        app.Do("tap GoToRegister");
+        screen = app.Offline(() => Register("ana.offline@example.com", "anaoffline", "Ana12345!"), "Registration: Connection refused");
+        Assert.Contains("Entry eREGusername \"anaoffline\"", screen);
+        app.Do("back");
+    }
+
     // J3
     [Fact]
     public void LoginPageSwitchesToSerbianAndBack()
@@ -191,7 +206,11 @@ public class AccountTests(AppFixture app)
             SetLanguage(1);
             ((App)Application.Current).GetLang(); // what the next start does
             Assert.Equal("sr", ConfigParam.AppLanguage);
-            Assert.Contains("WebView PContent Kao razvojni tim", Show(() => new PolicyPage()));
+            var policy = Show(() => new PolicyPage());
+            Assert.Contains("WebView PContent Kao razvojni tim", policy);
+            foreach (var section in new[] { "Informacije o lokaciji:", "Kako koristimo vaše informacije:", "Kako delimo vaše informacije:", "Kontaktirajte nas:" })
+                Assert.Contains(section, policy);
+            Assert.DoesNotContain("Location information", policy);
             Assert.Contains("WebView PContent Hvala vam što ste izabrali", Show(() => new TermsPage()));
             Assert.Contains("Label lblVeryLowClass Veoma nizak prioritet (klasa 1)", Show(() => new LegendPage()));
         }
@@ -199,7 +218,7 @@ public class AccountTests(AppFixture app)
         {
             SetLanguage(0);
         }
-        Assert.Contains("WebView PContent Location information:", Show(() => new PolicyPage()));
+        Assert.Contains("WebView PContent As the development team", Show(() => new PolicyPage()));
         app.SignedOut();
     }
 
@@ -210,7 +229,9 @@ public class AccountTests(AppFixture app)
         app.SignedIn();
         var screen = app.Do("menu Privacy policy");
         Assert.StartsWith("== PolicyPage: Privacy policy ==", screen);
-        Assert.Contains("WebView PContent Location information: We may collect information about your location", screen);
+        Assert.Contains("WebView PContent As the development team of the mobile application", screen);
+        foreach (var section in new[] { "Information We Collect:", "Information You Provide to Us:", "Device Information:", "Location information:", "How We Use Your Information:", "Contact Us:" })
+            Assert.Contains(section, screen);
     }
 
     // J19

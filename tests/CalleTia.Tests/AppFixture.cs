@@ -68,6 +68,28 @@ public sealed class AppFixture : IDisposable
         return Do("menu " + Configuration.ConfigParam.GlossaryData.btns.options[14].term);
     }
 
+    /// <summary>Runs the commands with the web service out of reach (ConfigParam.Host on a closed local port). The screen
+    /// must then show the alert that starts with that text, no running spinner and no exception; returns it and answers OK.</summary>
+    public string Offline(Func<string> commands, string alert)
+    {
+        var host = Configuration.ConfigParam.Host;
+        Configuration.ConfigParam.Host = "http://127.0.0.1:1/api/";
+        string screen;
+        try
+        {
+            screen = commands();
+        }
+        finally
+        {
+            Configuration.ConfigParam.Host = host;
+        }
+        Assert.Contains("ALERT " + alert, screen);
+        Assert.DoesNotContain("(running)", screen);
+        Assert.DoesNotContain("exception:", screen);
+        Do("answer OK");
+        return screen;
+    }
+
     public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
 }
 

@@ -122,6 +122,19 @@ public class MapAndLinksTests(AppFixture app)
     }
 
     [Fact]
+    public void WithoutTheServerLinksSearchAndDetailsSayTryAgain()
+    {
+        app.SignedIn();
+        app.Do("menu " + ConfigParam.GlossaryData.lbls_links_sublinks.options[61].term);
+        app.Do("pick pREGmunicipality 0");
+        app.Do("type eName");
+        Assert.Contains("Please try again. [OK]", app.Offline(() => app.Do("tap btnSearch"), "Error: Connection refused"));
+
+        app.Do("tap btnSearch");
+        Assert.StartsWith("== DetailedLinksPage:", app.Offline(() => app.Do("select CLinksList 1"), "Error: Please try again. [OK]"));
+    }
+
+    [Fact]
     public void LinksFilterNarrowsByNameWithinTheChosenMunicipality()
     {
         app.SignedIn();

@@ -316,6 +316,30 @@ public class ObservationTests(AppFixture app)
         Assert.Matches(@"Image - \S+/landslide1\.jpg", app.Do("tap btnPhotos"));
     }
 
+    [Fact]
+    public void ServerHazardsWithoutTriggersAreShown()
+    {
+        // the seeded flash flood's trigger list is empty, the flood's is null
+        foreach (var (location, hazard, frequency) in new[] { ("Kolubara bridge", "HazardFlashflood", "Single event"), ("Drina bank near Loznica", "HazardFlood", "Occasional") })
+        {
+            app.SignedIn();
+            OpenFromServer(location);
+            var screen = app.Do("tap btnHazards");
+            Assert.DoesNotContain("exception:", screen);
+            Assert.Contains("Label - " + frequency, screen[screen.IndexOf(hazard)..]);
+        }
+    }
+
+    [Fact]
+    public void WithoutTheServerAllObservationsAndServerDetailsSayTryAgain()
+    {
+        app.SignedIn();
+        Assert.Contains("Please try again. [OK]", app.Offline(() => Observations("btnAllObs"), "Error: Connection refused"));
+
+        var item = Item(Observations("btnAllObs"), "Golija pass");
+        Assert.StartsWith("== DetailedObservationTabbedPage:", app.Offline(() => app.Do($"select AllGeolocationList {item}"), "Error: Connection refused"));
+    }
+
     // J13, with the traffic and infrastructure steps skipped: saved, exported and read back from the server
     [Fact]
     public void NewObservationAtAServerObservationsPlaceIsSavedThereAndExported()

@@ -336,6 +336,27 @@ public class RecordTests(AppFixture app)
     }
 
     [Fact]
+    public void EachHazardFormTakesADecimalCostAndNextAgainKeepsOneHazard()
+    {
+        foreach (var (hazard, cost) in new[] { ("lblLandslide", "eLSAppDateEUR"), ("lblRockfall", "eRFAppDateEUR"), ("lblFlood", "eFLAppDateEUR"), ("lblFlashflood", "eFFAppDateEUR") })
+        {
+            NewObservation("Cost spot");
+            app.Do("tap " + hazard);
+            FillLeast();
+            app.Do($"type {cost} 1250.75");
+            Assert.StartsWith("== AddTrafficPage:", app.Do("tap btnNext"));
+            app.Do("back");
+            var screen = app.Do("tap btnNext");
+            Assert.StartsWith("== AddTrafficPage:", screen);
+            Assert.DoesNotContain(" 2\n", screen.ReplaceLineEndings("\n"));
+            var draft = ConfigParam.NewObservationObject;
+            var costs = draft.LandslideList.Select(h => h.RemedCost).Concat(draft.RockfallList.Select(h => h.RemedCost))
+                .Concat(draft.FloodList.Select(h => h.InstallCost)).Concat(draft.FlashfloodList.Select(h => h.InstallCost));
+            Assert.Equal(1251, Assert.Single(costs));
+        }
+    }
+
+    [Fact]
     public void ViewReopensAnAddedHazardFilledInAndRemoveAsksFirst()
     {
         NewObservation("View spot");

@@ -116,7 +116,7 @@ public partial class HomePage : ContentPage
         MapContentSL.Children.Clear();
         var map = new Map();
         map.Layers.Add(OpenStreetMap.CreateTileLayer());
-        var defaultCentar = new MPoint(20.634205600017363, 43.7287925996883);
+        var defaultCentar = SphericalMercator.FromLonLat(20.634205600017363, 43.7287925996883).ToMPoint();
         if (locationIsEnabled) {
             await SetGeolocation();
             defaultCentar = SphericalMercator.FromLonLat(_oGeolocation.Lon, _oGeolocation.Lat).ToMPoint();
@@ -382,7 +382,9 @@ public partial class HomePage : ContentPage
     }
     private async void File_Clicked(object sender, EventArgs e)
     {
-        FileResult file = new FileResult("");
+        FileResult file = await MediaPicker.Default.PickPhotoAsync();
+        if (file == null)
+            return;
         var content = new MultipartFormDataContent();
         content.Add(new StreamContent(await file.OpenReadAsync()), "file", file.FileName);
         HttpClient http = new HttpClient();

@@ -141,6 +141,10 @@ public partial class AddTrafficPage : ContentPage
                 var removeff = ConfigParam.NewObservationObject.FlashfloodList.FirstOrDefault(x => x.FFlood_uuid == (Guid)hguid);
                 ConfigParam.NewObservationObject.FlashfloodList.Remove(removeff);
             }
+            else if (tip.Equals("tr"))
+            {
+                ConfigParam.NewObservationObject.Traffic = null;
+            }
             ListaHazarda();
         }
 

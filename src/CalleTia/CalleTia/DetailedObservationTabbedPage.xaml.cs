@@ -82,7 +82,16 @@ public partial class DetailedObservationTabbedPage : ContentPage
 
     #region Handling online data
     private async void SetGLFromWeb() {
-        ItemObservation lItemObs = DbService.GetWholeObservationWeb(await GetOneGL());
+        ItemObservation lItemObs;
+        try
+        {
+            lItemObs = DbService.GetWholeObservationWeb(await GetOneGL());
+        }
+        catch (Exception ex)
+        {
+            await DisplayAlert(ConfigParam.GlossaryData.dm_global.options[3].term, ex.Message + " " + ConfigParam.GlossaryData.lbls.options[42].term, "OK");
+            return;
+        }
 
         TempGeoLOcation = lItemObs.OGeolocation;
         SetObjectToForm(lItemObs);

@@ -83,7 +83,15 @@ public partial class LogInPage : global::Microsoft.Maui.Controls.ContentPage
         string password = eLIpass.Text;
 
         // method for data check
-        JObject res = JObject.Parse(await SignInAsync(_username, password));
+        JObject res = new JObject { ["statusId"] = string.Empty };
+        try
+        {
+            res = JObject.Parse(await SignInAsync(_username, password));
+        }
+        catch (Exception ex)
+        {
+            loginMsg = ex.Message;
+        }
 
         string statusId = (string)res["statusId"];
 

@@ -84,7 +84,7 @@ public partial class AddLandslidePage : ContentPage
             Frequency = CheckedFrequency,
             Activity = CheckedActivity,
             RemedDate = eLSAppDateR.Text,
-            RemedCost = string.IsNullOrEmpty(eLSAppDateEUR.Text) ? null : Convert.ToInt32(eLSAppDateEUR.Text)
+            RemedCost = string.IsNullOrEmpty(eLSAppDateEUR.Text) ? null : Convert.ToInt32(Convert.ToDouble(eLSAppDateEUR.Text))
         };
         // Comma seperated values for multiple triggers
         //for add
@@ -106,6 +106,7 @@ public partial class AddLandslidePage : ContentPage
         }
 
         NewObservationObject.LandslideList!.Add(newLandslide);
+        LSGuid = newLandslide.Landslide_uuid;
 
     }
     //Populate fields for edit
@@ -358,7 +359,7 @@ public partial class AddLandslidePage : ContentPage
         landslide.Frequency = CheckedFrequency;
         landslide.Activity = CheckedActivity;
         landslide.RemedDate = eLSAppDateR.Text;
-        landslide.RemedCost = string.IsNullOrEmpty(eLSAppDateEUR.Text) ? null : Convert.ToInt32(eLSAppDateEUR.Text);
+        landslide.RemedCost = string.IsNullOrEmpty(eLSAppDateEUR.Text) ? null : Convert.ToInt32(Convert.ToDouble(eLSAppDateEUR.Text));
         // Comma seperated values for multiple triggers
         string tlist = string.Empty;
         if (cbLStrigger1.IsChecked) tlist += cbLStrigger1.ClassId + ",";

@@ -64,7 +64,7 @@ public partial class AddFlashfloodPage : ContentPage
             FlashfloodTrigger = String.Empty,
             ProStatus = CheckedActivity,
             InstallDate = eFFAppDateR.Text,
-            InstallCost = !string.IsNullOrEmpty(eFFAppDateEUR.Text) ? Convert.ToInt32(eFFAppDateEUR.Text) : null,
+            InstallCost = !string.IsNullOrEmpty(eFFAppDateEUR.Text) ? Convert.ToInt32(Convert.ToDouble(eFFAppDateEUR.Text)) : null,
         };
 
         string aLl = String.Empty;
@@ -94,6 +94,7 @@ public partial class AddFlashfloodPage : ContentPage
             fflood.FFlood_uuid = FFLGuid.Value;
         }
         ConfigParam.NewObservationObject.FlashfloodList.Add(fflood);
+        FFLGuid = fflood.FFlood_uuid;
     }
 
     private void SetUpFieldsForEdit(object hguid, bool isEditForm)
@@ -343,7 +344,7 @@ public partial class AddFlashfloodPage : ContentPage
 
         fflood.ProStatus = CheckedActivity;
         fflood.InstallDate = eFFAppDateR.Text;
-        fflood.InstallCost = !string.IsNullOrEmpty(eFFAppDateEUR.Text) ? Convert.ToInt32(eFFAppDateEUR.Text) : null;
+        fflood.InstallCost = !string.IsNullOrEmpty(eFFAppDateEUR.Text) ? Convert.ToInt32(Convert.ToDouble(eFFAppDateEUR.Text)) : null;
 
 
         if (FFLGuid.HasValue)

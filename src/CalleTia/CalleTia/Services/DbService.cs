@@ -287,7 +287,7 @@ namespace CalleTia.Services
             if (_item.LandslideList != null)
             {
                 _item.LandslideList.ForEach(l => l.Glossary = ConfigParam.GlossaryData);
-                _item.LandslideList.ForEach(l => l.LandslideTriggerString = GetStringValues(string.Join(",", l.LandslideTriggerList), ConfigParam.GlossaryData.dm_trig_lslide.options));
+                _item.LandslideList.ForEach(l => l.LandslideTriggerString = GetStringValues(string.Join(",", l.LandslideTriggerList ?? []), ConfigParam.GlossaryData.dm_trig_lslide.options));
                 _item.LandslideList.ForEach(l => l.FrequencyString = GetTermValues(l.Frequency.ToString(), ConfigParam.GlossaryData.ds_freq.options));
                 _item.LandslideList.ForEach(l => l.ActivityString = GetStringValues(l.Activity.ToString(), ConfigParam.GlossaryData.ds_activity.options));
             }
@@ -296,7 +296,7 @@ namespace CalleTia.Services
             if (_item.RockfallList != null)
             {
                 _item.RockfallList.ForEach(l => l.Glossary = ConfigParam.GlossaryData);
-                _item.RockfallList.ForEach(l => l.RockfallTriggerString = GetStringValues(string.Join(",", l.RockfallTriggerList), ConfigParam.GlossaryData.dm_trig_rfall.options));
+                _item.RockfallList.ForEach(l => l.RockfallTriggerString = GetStringValues(string.Join(",", l.RockfallTriggerList ?? []), ConfigParam.GlossaryData.dm_trig_rfall.options));
                 _item.RockfallList.ForEach(l => l.FrequencyString = GetTermValues(l.Frequency.ToString(), ConfigParam.GlossaryData.ds_freq.options));
                 _item.RockfallList.ForEach(l => l.ActivityString = GetStringValues(l.Activity.ToString(), ConfigParam.GlossaryData.ds_activity.options));
             }
@@ -305,7 +305,7 @@ namespace CalleTia.Services
             if (_item.FloodList != null)
             {
                 _item.FloodList.ForEach(l => l.Glossary = ConfigParam.GlossaryData);
-                _item.FloodList.ForEach(l => l.FloodTriggerString = GetStringValues(string.Join(",", l.FloodTriggerList), ConfigParam.GlossaryData.dm_trig_flood.options));
+                _item.FloodList.ForEach(l => l.FloodTriggerString = GetStringValues(string.Join(",", l.FloodTriggerList ?? []), ConfigParam.GlossaryData.dm_trig_flood.options));
                 _item.FloodList.ForEach(l => l.FrequencyString = GetTermValues(l.frequency.ToString(), ConfigParam.GlossaryData.ds_freq.options));
                 _item.FloodList.ForEach(l => l.ProStatusString = GetTermValues(l.ProStatus.ToString(), ConfigParam.GlossaryData.ds_pro_status.options));
             }
@@ -314,7 +314,7 @@ namespace CalleTia.Services
             if (_item.FlashfloodList != null)
             {
                 _item.FlashfloodList.ForEach(l => l.Glossary = ConfigParam.GlossaryData);
-                _item.FlashfloodList.ForEach(l => l.FlashfloodTriggerString = GetStringValues(string.Join(",", l.FlashfloodTriggerList), ConfigParam.GlossaryData.dm_trig_fflood.options));
+                _item.FlashfloodList.ForEach(l => l.FlashfloodTriggerString = GetStringValues(string.Join(",", l.FlashfloodTriggerList ?? []), ConfigParam.GlossaryData.dm_trig_fflood.options));
                 _item.FlashfloodList.ForEach(l => l.FrequencyString = GetStringValues(l.frequency.ToString(), ConfigParam.GlossaryData.ds_freq.options));
                 _item.FlashfloodList.ForEach(l => l.ProStatusString = GetStringValues(l.ProStatus.ToString(), ConfigParam.GlossaryData.ds_pro_status.options));
             }
@@ -331,7 +331,7 @@ namespace CalleTia.Services
         static string GetStringValues(string nizID, List<OptionListElement> ListaOpcija)
         {
             string tekst = string.Empty;
-            foreach (string _item in nizID.Split(',').ToList())
+            foreach (string _item in (nizID ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries).ToList())
             {
                 tekst += ListaOpcija.Where(tr => tr.id == Convert.ToInt32(_item)).FirstOrDefault().term;
                 tekst += ",";

@@ -16,10 +16,34 @@ public partial class PolicyPage : ContentPage
 <p><b>Informacije koje nam dajete:</b>  Možemo da prikupljamo informacije koje nam date kada se registrujete za nalog, popunite obrazac ili na drugi način komunicirate sa nama, kao što su vaše ime, adresa e-pošte i druge kontakt informacije. Lozinka je šifrovana u bazi podataka.</p>
 <p><b>Informacije o korišćenju:</b> Možemo da prikupljamo informacije o tome kako koristite našu mobilnu aplikaciju, kao što su funkcije koje koristite, stranice koje posećujete i vreme i trajanje vaših poseta.</p>
 <p><b>Informacije o uređaju:</b>  Možemo da prikupljamo informacije o vašem mobilnom uređaju, uključujući tip uređaja, operativni sistem i identifikatore uređaja.</p>
-<p><b>Location information:</b> We may collect information about your location, it is required that you enable location services in your mobile device.</p>
+<p><b>Informacije o lokaciji:</b> Možemo da prikupljamo informacije o vašoj lokaciji; potrebno je da na svom mobilnom uređaju uključite usluge lokacije.</p>
+<p><b>Kako koristimo vaše informacije:</b> Informacije koje prikupimo od vas možemo da koristimo u sledeće svrhe:</p>
+<ul>
+<li>Da bismo vam pružili usluge i funkcije naše mobilne aplikacije.</li>
+<li>Da bismo poboljšali i prilagodili našu mobilnu aplikaciju.</li>
+<li>Da bismo komunicirali sa vama o našoj mobilnoj aplikaciji i o informacijama koje bi vas mogle zanimati.</li>
+<li>Da bismo se uskladili sa zakonskim i regulatornim zahtevima.</li>
+<li>Da bismo zaštitili naša prava i prava naših korisnika.</li>
+</ul>
+<p><b>Kako delimo vaše informacije:</b> Vaše informacije možemo da podelimo sa trećim stranama u sledećim okolnostima:</p>
+<ul>
+<li>Uz vašu saglasnost: Vaše informacije možemo da podelimo sa trećim stranama ako ste nam za to dali saglasnost.</li>
+<li>Pružaoci usluga: Vaše informacije možemo da podelimo sa pružaocima usluga koji u naše ime obavljaju usluge kao što su hosting, analiza podataka i korisnička podrška.</li>
+<li>Zakonski zahtevi: Vaše informacije možemo da otkrijemo ako to zahteva zakon ili kao odgovor na sudski poziv ili drugi pravni zahtev.</li>
+<li>Poslovni prenosi: Vaše informacije možemo da otkrijemo u vezi sa poslovnim prenosom, kao što je spajanje ili preuzimanje.</li>
+</ul>
+<p><b>Kako štitimo vaše informacije:</b> Preduzimamo razumne mere da zaštitimo vaše informacije od neovlašćenog pristupa, korišćenja, otkrivanja ili uništenja. Međutim, nijedan prenos podataka putem interneta ili bilo koje bežične mreže ne može biti 100% bezbedan. Zato ne možemo da garantujemo bezbednost vaših informacija.</p>
+<p><b>Vaši izbori:</b> Možete da izaberete da nam ne pružite određene informacije, ali to može da ograniči vašu mogućnost korišćenja naše mobilne aplikacije ili pojedinih njenih funkcija.</p>
+<p><b>Izmene naše Politike privatnosti:</b> Našu Politiku privatnosti možemo povremeno da ažuriramo. O svim izmenama obavestićemo vas objavljivanjem nove Politike privatnosti na ovoj stranici i ažuriranjem datuma ""Poslednje ažuriranje"" na vrhu ove Politike privatnosti.</p>
+<p><b>Kontaktirajte nas:</b> Ako imate pitanja o našoj Politici privatnosti, možete nas kontaktirati na [kontakt informacije].</p>
 
 ";
-        englishSource.Html = $@"<p><b>Location information:</b> We may collect information about your location, it is required that you enable location services in your mobile device.</p>
+        englishSource.Html = $@"<p>As the development team of the mobile application, Studio Primer and Fondacija Zamisao, we understand the importance of your privacy and are committed to protecting your personal data. This Privacy Policy describes the types of information we may collect from you or that you may provide when you download and use our mobile application, and our practices for collecting, using, maintaining, protecting and disclosing that information.</p>
+<p><b>Information We Collect:</b> When you download and use our mobile application, we may collect certain information about you, such as the type of mobile device and the operating system you use.</p>
+<p><b>Information You Provide to Us:</b> We may collect information that you provide to us when you register for an account, fill in a form or otherwise communicate with us, such as your name, e-mail address and other contact information. The password is encrypted in the database.</p>
+<p><b>Usage Information:</b> We may collect information about how you use our mobile application, such as the features you use, the pages you visit and the time and duration of your visits.</p>
+<p><b>Device Information:</b> We may collect information about your mobile device, including the device type, operating system and device identifiers.</p>
+<p><b>Location information:</b> We may collect information about your location, it is required that you enable location services in your mobile device.</p>
 <p><b>How We Use Your Information:</b> We may use the information we collect from you for the following purposes:</p>
 <ul>
 <li>To provide you with the services and features of our mobile application.</li>

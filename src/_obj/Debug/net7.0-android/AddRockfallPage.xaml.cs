@@ -68,7 +68,7 @@ public partial class AddRockfallPage : ContentPage
 
 		_obj.Activity = CheckedActivity;
 		_obj.RemedDate = this.eRFAppDateR.Text;
-		_obj.RemedCost = string.IsNullOrEmpty(this.eRFAppDateEUR.Text) ? null : Convert.ToInt32(this.eRFAppDateEUR.Text);
+		_obj.RemedCost = string.IsNullOrEmpty(this.eRFAppDateEUR.Text) ? null : Convert.ToInt32(Convert.ToDouble(this.eRFAppDateEUR.Text));
         
 		if (RFGuid == null)
 		{
@@ -82,6 +82,7 @@ public partial class AddRockfallPage : ContentPage
 		}	
 	    
 		Configuration.ConfigParam.NewObservationObject.RockfallList.Add(_obj);		
+		RFGuid = _obj.Rockfall_uuid;
 	}
 
 	//Load the values if it's an edition
@@ -322,7 +323,7 @@ public partial class AddRockfallPage : ContentPage
 
         _obj.Activity = CheckedActivity;
         _obj.RemedDate = this.eRFAppDateR.Text;
-        _obj.RemedCost = string.IsNullOrEmpty(this.eRFAppDateEUR.Text) ? null : Convert.ToInt32(this.eRFAppDateEUR.Text);
+        _obj.RemedCost = string.IsNullOrEmpty(this.eRFAppDateEUR.Text) ? null : Convert.ToInt32(Convert.ToDouble(this.eRFAppDateEUR.Text));
 
         if (RFGuid != null)
         {            
