@@ -60,16 +60,15 @@ namespace CalleTia
             string password = eREGpass.Text;
 
             string result;
-            string error = string.Empty;
+            string message = string.Empty;
             try
             {
                 result = await SignUpAsync(firstName, lastName, email, phoneNumber, opstinaIds, username, password);
             }
             catch (Exception ex)
             {
-                result = error = ex.Message;
+                result = message = ex.Message;
             }
-            string message = error;
             if (result.Equals("200"))
             {
                 message = _registersuccess;

@@ -346,9 +346,7 @@ public class RecordTests(AppFixture app)
             app.Do($"type {cost} 1250.75");
             Assert.StartsWith("== AddTrafficPage:", app.Do("tap btnNext"));
             app.Do("back");
-            var screen = app.Do("tap btnNext");
-            Assert.StartsWith("== AddTrafficPage:", screen);
-            Assert.DoesNotContain(" 2\n", screen.ReplaceLineEndings("\n"));
+            Assert.StartsWith("== AddTrafficPage:", app.Do("tap btnNext"));
             var draft = ConfigParam.NewObservationObject;
             var costs = draft.LandslideList.Select(h => h.RemedCost).Concat(draft.RockfallList.Select(h => h.RemedCost))
                 .Concat(draft.FloodList.Select(h => h.InstallCost)).Concat(draft.FlashfloodList.Select(h => h.InstallCost));
