@@ -7,11 +7,10 @@ using Xunit;
 
 namespace CalleTia.Tests;
 
-/// <summary>Sign in, register, and the account screens (J2-J5, J16-J21).</summary>
+/// <summary>Sign in, register, and the account screens.</summary>
 [Collection("app")]
 public class AccountTests(AppFixture app)
 {
-    // J2
     [Fact]
     public void SignInGoesToHomePageStoresTheUserAndFillsTheFlyoutHeader()
     {
@@ -71,7 +70,6 @@ public class AccountTests(AppFixture app)
         app.Do("back");
     }
 
-    // J3
     [Fact]
     public void LoginPageSwitchesToSerbianAndBack()
     {
@@ -90,7 +88,6 @@ public class AccountTests(AppFixture app)
         Assert.Equal(FontAttributes.Bold, LoginButton("ENBtn").FontAttributes);
     }
 
-    // J4
     [Fact]
     public void RegisterCreatesTheAccountAndReportsExistingUsernameAndEmail()
     {
@@ -143,7 +140,6 @@ public class AccountTests(AppFixture app)
         app.Do("back");
     }
 
-    // J5
     [Fact]
     public void ForgotPasswordOpensItsScreen()
     {
@@ -159,7 +155,6 @@ public class AccountTests(AppFixture app)
         app.Do("back");
     }
 
-    // J16
     [Fact]
     public void ProfileShowsTheSignedInUser()
     {
@@ -174,7 +169,6 @@ public class AccountTests(AppFixture app)
         Assert.Contains("Entry eREGusername \"marko\"", screen);
     }
 
-    // J17
     [Fact]
     public void SettingsMakesTheChosenLanguageActive()
     {
@@ -222,7 +216,6 @@ public class AccountTests(AppFixture app)
         app.SignedOut();
     }
 
-    // J18
     [Fact]
     public void PrivacyPolicyShowsTheEnglishText()
     {
@@ -234,7 +227,6 @@ public class AccountTests(AppFixture app)
             Assert.Contains(section, screen);
     }
 
-    // J19
     [Fact]
     public void TermsOfUseShowsTheEnglishText()
     {
@@ -244,7 +236,6 @@ public class AccountTests(AppFixture app)
         Assert.Contains("WebView PContent Thank you for choosing to use our mobile application!", screen);
     }
 
-    // J20
     [Fact]
     public void LegendShowsThePriorityClasses()
     {
@@ -258,7 +249,6 @@ public class AccountTests(AppFixture app)
         app.Do("back");
     }
 
-    // J21
     [Fact]
     public void LogOutFromTheFlyoutFooterReturnsToTheLoginPage()
     {

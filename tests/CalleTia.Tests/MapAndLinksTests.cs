@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CalleTia.Tests;
 
-/// <summary>The home map (J6) and the road links (J15).</summary>
+/// <summary>The home map and the road links.</summary>
 [Collection("app")]
 public class MapAndLinksTests(AppFixture app)
 {
@@ -36,7 +36,6 @@ public class MapAndLinksTests(AppFixture app)
     static string Ref(string screen, string text) =>
         screen.Split('\n').First(l => l.Contains(text)).TrimStart().Split(' ')[0];
 
-    // J6
     [Fact]
     public void HomeMapShowsTheLayersOpensDetailsAndItsButtonsWork()
     {
@@ -95,7 +94,6 @@ public class MapAndLinksTests(AppFixture app)
         Assert.All(device, f => Assert.Equal("no", f["FromWeb"]));
     }
 
-    // J15
     [Fact]
     public void LinksSearchListsTheMunicipalitysLinksAndOpensTheirDetails()
     {

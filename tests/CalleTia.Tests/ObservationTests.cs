@@ -6,11 +6,11 @@ using Xunit;
 
 namespace CalleTia.Tests;
 
-/// <summary>My and all observations, their details, editing and export (J8-J14).</summary>
+/// <summary>My and all observations, their details, editing and export.</summary>
 [Collection("app")]
 public class ObservationTests(AppFixture app)
 {
-    // command lines of the recording flow (J7), '|' between commands
+    // command lines of the recording flow, '|' between commands
     const string Landslide = "tap Landslide|type eLSlength 10|type eLSwidth 5|type eLSdepth 2|tap frqImage1|check cbLStrigger1|tap activitiImage1";
     const string Traffic = "tap functionImage1|tap controlImage2|tap flowImage2";
     const string Asphalt = "check cbINFroad1|type eINFapshaltlayers 30";
@@ -76,7 +76,6 @@ public class ObservationTests(AppFixture app)
     static Model.OGeolocation Mine(string location) =>
         DbService.GeoLocationList().Single(o => o.OGeolocation.Location == location).OGeolocation;
 
-    // J8
     [Fact]
     public void MyObservationsListsTheSavedOnesAndOpensTheirDetails()
     {
@@ -94,7 +93,6 @@ public class ObservationTests(AppFixture app)
         Assert.Contains("Label eLocation Obs my spot", screen);
     }
 
-    // J11
     [Fact]
     public void LocalDetailsShowTheMainTrafficInfrastructureAndPhotoTabs()
     {
@@ -186,7 +184,6 @@ public class ObservationTests(AppFixture app)
         Assert.DoesNotContain("Nothing affected", screen);
     }
 
-    // J12
     [Fact]
     public void EditingFromTheDetailsSavesTheNewValues()
     {
@@ -218,7 +215,6 @@ public class ObservationTests(AppFixture app)
         Assert.Contains("Label eINFroadwidth 8", app.Do("tap btnInfrastructure"));
     }
 
-    // J10
     [Fact]
     public void ExportSendsTheSelectedObservationWithItsPhotoAndKeepsTheRest()
     {
@@ -279,7 +275,6 @@ public class ObservationTests(AppFixture app)
         Assert.DoesNotContain("Edit", app.Do("tap btnInfrastructure"));
     }
 
-    // J9
     [Fact]
     public void AllObservationsListsTheServersOnesAndOpensTheirDetails()
     {
@@ -296,7 +291,6 @@ public class ObservationTests(AppFixture app)
         Assert.Contains("Label eLocation Golija pass", screen);
     }
 
-    // J14
     [Fact]
     public void ServerDetailsShowTheTabsPhotosByNameAndNoEditButtons()
     {
@@ -340,7 +334,7 @@ public class ObservationTests(AppFixture app)
         Assert.StartsWith("== DetailedObservationTabbedPage:", app.Offline(() => app.Do($"select AllGeolocationList {item}"), "Error: Connection refused"));
     }
 
-    // J13, with the traffic and infrastructure steps skipped: saved, exported and read back from the server
+    // A new observation at a server observation's place, with the traffic and infrastructure steps skipped: saved, exported and read back from the server
     [Fact]
     public void NewObservationAtAServerObservationsPlaceIsSavedThereAndExported()
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CalleTia.Tests;
 
-/// <summary>Recording an observation (J7): AddObservation, the four hazard forms, traffic, infrastructure, photos and submit.</summary>
+/// <summary>Recording an observation: AddObservation, the four hazard forms, traffic, infrastructure, photos and submit.</summary>
 [Collection("app")]
 public class RecordTests(AppFixture app)
 {
@@ -48,7 +48,7 @@ public class RecordTests(AppFixture app)
         return "#" + (int.Parse(line.TrimStart('#').Split(' ')[0]) + k);
     }
 
-    // J7: AddObservation and the landslide form
+    // AddObservation and the landslide form
     [Fact]
     public void LandslideFromTheAddButtonGoesToTrafficWithTheHazardListed()
     {

@@ -1,6 +1,6 @@
 // Stand-in for the phone's screen and touch input (what Android and MAUI's handlers do): prints the current
 // page as numbered text lines and carries out typed commands (tap, type, pick, check, select, answer, menu,
-// back, show, quit) on the UI synchronization context. Format: DESIGN.md section 4.
+// back, show, quit) on the UI synchronization context.
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
