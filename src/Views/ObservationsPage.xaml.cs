@@ -146,21 +146,21 @@ public partial class ObservationsPage : ContentPage
     // Labels of buttons and titles of observations
     private void SetUpLabels()
     {
-        var _rul_assembly = ConfigParam.GlossaryData.btns.options[19];//my 
-        this.btnDeviceObs.Text = _rul_assembly.term;
-        var _annotation = ConfigParam.GlossaryData.btns.options[20]; //all 
-        this.btnAllObs.Text = _annotation.term;
-        var _findphysical_sampling_feature = ConfigParam.GlossaryData.btns.options[21]; // export
-        this.btnExport.Text = _findphysical_sampling_feature.term;
-        var _sextante_sampling_feature = ConfigParam.GlossaryData.btns.options[22]; // export selected
-        this.btnExportSelected .Text = _sextante_sampling_feature.term;
+        var _my = ConfigParam.GlossaryData.btns.options[19];//my 
+        this.btnDeviceObs.Text = _my.term;
+        var _all = ConfigParam.GlossaryData.btns.options[20]; //all 
+        this.btnAllObs.Text = _all.term;
+        var _export = ConfigParam.GlossaryData.btns.options[21]; // export
+        this.btnExport.Text = _export.term;
+        var _exportselected = ConfigParam.GlossaryData.btns.options[22]; // export selected
+        this.btnExportSelected .Text = _exportselected.term;
         // titles
         var _titlemy = ConfigParam.GlossaryData.lbls.options[30]; 
         this.titleDeviceObservations.Text = _titlemy.term;
-        var _titleexp = ConfigParam.GlossaryData.lbls.options[32]; 
-        this.titleAllObservations.Text = _titleexp.term;
-        var _titleall = ConfigParam.GlossaryData.lbls.options[31]; 
-        this.titleExport.Text = _titleall.term;
+        var _titleall = ConfigParam.GlossaryData.lbls.options[32]; 
+        this.titleAllObservations.Text = _titleall.term;
+        var _titleexp = ConfigParam.GlossaryData.lbls.options[31]; 
+        this.titleExport.Text = _titleexp.term;
     
     }
 
