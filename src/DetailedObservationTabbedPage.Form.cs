@@ -258,7 +258,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
         }
     }
     private void ShowImages() {
-        List<Model.Multimedija> list1 = DbService.GetMultimedija((Guid)GuidID);
+        List<Model.Multimedija> list1 = DbService.GetMultimedija(GuidID);
 
         foreach (var item in list1) {
             Image iImage = new Image() {
@@ -358,7 +358,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
         OtherEmptyCheck.Text = ConfigParam.GlossaryData.lbls.options[21].term;
     }
 
-    private void Maintem_Clicked(object sender, EventArgs e) {
+    private void MainItem_Clicked(object sender, EventArgs e) {
         TabContentMain.IsVisible = true;
         TabContentHazards.IsVisible = false;
         TabContentTraffic.IsVisible = false;

@@ -93,7 +93,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
             return;
         }
 
-        TempGeoLOcation = lItemObs.OGeolocation;
+        TempGeoLocation = lItemObs.OGeolocation;
         SetObjectToForm(lItemObs);
         ShowImagesFromWeb(lItemObs);
     }
@@ -126,7 +126,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
     {
         ConfigParam.NewObservationObject = new ItemObservation();
         ConfigParam.ImagesPaths = new List<string>();
-        await Navigation.PushAsync(new AddObservation(TempGeoLOcation));
+        await Navigation.PushAsync(new AddObservation(TempGeoLocation));
 
     }
     #endregion

@@ -7,7 +7,7 @@ namespace CalleTia;
 
 public partial class DetailedObservationTabbedPage : ContentPage
 {
-    private sealed partial class cz
+    private sealed partial class RockfallTemplate
     {
         internal object LoadDataTemplate()
         {

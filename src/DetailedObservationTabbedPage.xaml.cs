@@ -32,7 +32,7 @@ namespace CalleTia
 
         public bool IsFromWeb { get; set; }
 
-        public Model.OGeolocation TempGeoLOcation { get; set; }
+        public Model.OGeolocation TempGeoLocation { get; set; }
 
         public DetailedObservationTabbedPage(Guid guid, bool isFromWeb) : this()
         {
@@ -41,7 +41,7 @@ namespace CalleTia
             SetLabels();
 
             HazardLandslide.ItemTemplate = new DataTemplate(LoadLandslideTemplate);
-            HazardRockFall.ItemTemplate = new DataTemplate(new cz { root = this }.LoadDataTemplate);
+            HazardRockFall.ItemTemplate = new DataTemplate(new RockfallTemplate { root = this }.LoadDataTemplate);
             HazardFlood.ItemTemplate = new DataTemplate(LoadDataTemplate);
 
             // a new observation is added only at the geolocation of a web observation
@@ -87,7 +87,7 @@ namespace CalleTia
             section.Children.Add(valueLabel);
         }
 
-        private sealed partial class cz
+        private sealed partial class RockfallTemplate
         {
             internal DetailedObservationTabbedPage root;
         }
