@@ -259,8 +259,7 @@ public partial class AddInfrastructurePage : ContentPage
         // take traffic data 
         TrafficDataSL.Children.Clear();
          // generates traffic data
-        Grid _tafficData= TrafficData(_itemObservation);
-        TrafficDataSL.Children.Add(_tafficData);
+        TrafficDataSL.Children.Add(TrafficData(_itemObservation));
     }
     
     /*
@@ -283,7 +282,7 @@ public partial class AddInfrastructurePage : ContentPage
             AddInfrastructureToObject();
             
             // we are doing add, so lets go to next page - UploadImages
-            await Navigation.PushAsync(new UloadImagesPage());
+            await Navigation.PushAsync(new UploadImagesPage());
         }
         else
         {
@@ -297,7 +296,7 @@ public partial class AddInfrastructurePage : ContentPage
     async void Skip_Clicked(object sender, EventArgs e)
     {
         // go to next    
-        await Navigation.PushAsync(new UloadImagesPage());
+        await Navigation.PushAsync(new UploadImagesPage());
     }
 
     
@@ -422,12 +421,12 @@ public partial class AddInfrastructurePage : ContentPage
    */
     void PickTyp_Clicked(object sender, EventArgs e)
     {
-        object _parScreen = ((TappedEventArgs)e).Parameter;
+        object _param = ((TappedEventArgs)e).Parameter;
 
-        SetUpPickTyp(_parScreen);
+        SetUpPickTyp(_param);
         
         // get entity from options
-        CheckedSurface = ConfigParam.GlossaryData.ds_surface_course.options[Convert.ToInt32(_parScreen)].id;
+        CheckedSurface = ConfigParam.GlossaryData.ds_surface_course.options[Convert.ToInt32(_param)].id;
         
     }
     

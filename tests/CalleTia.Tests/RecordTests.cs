@@ -168,7 +168,7 @@ public class RecordTests(AppFixture app)
         FillLeast();
         app.Do("tap typImage2");
 
-        Assert.StartsWith("== UloadImagesPage: Upload photos ==", app.Do("tap btnNext"));
+        Assert.StartsWith("== UploadImagesPage: Upload photos ==", app.Do("tap btnNext"));
         var infrastructure = ConfigParam.NewObservationObject.Infrastructure;
         Assert.Equal("91,99,104", infrastructure.AffectedRoad); // dm_affected_road ids
         Assert.Equal((6.0, 0.1, 30.0, 5, 2), (infrastructure.RoadWidth, infrastructure.ApshaltLayers!.Value, infrastructure.BridgeLength!.Value, infrastructure.OtherInfrastructure!.Value, infrastructure.SurfaceCourse));

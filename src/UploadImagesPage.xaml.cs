@@ -16,7 +16,7 @@ using Microsoft.Maui.Devices.Sensors;
 namespace CalleTia;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
-public partial class UloadImagesPage : ContentPage
+public partial class UploadImagesPage : ContentPage
 {
     private string _landslidetxt = ConfigParam.GlossaryData.d_quantit_processes.options[3].term;
     private string _rockfalltxt = ConfigParam.GlossaryData.d_quantit_processes.options[12].term;
@@ -40,7 +40,7 @@ public partial class UloadImagesPage : ContentPage
     private string _no_infrastructure = ConfigParam.GlossaryData.lbls_legend.options[9].term;
 
 
-    public UloadImagesPage()
+    public UploadImagesPage()
     {
         InitializeComponent();
         SetUpLabels();
