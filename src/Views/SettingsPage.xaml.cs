@@ -29,7 +29,7 @@ public partial class SettingsPage : ContentPage
     {
         lblSettings.Text = ConfigParam.GlossaryData.btns.options[9].term;
         lblLanguage.Text = ConfigParam.GlossaryData.dm_menu.options[2].term;
-        bREGregister.Text = ConfigParam.GlossaryData.btns.options[17].term;
+        btnUpdate.Text = ConfigParam.GlossaryData.btns.options[17].term;
         MsgInfo.Text = ConfigParam.GlossaryData.dm_global.options[8].term;
         pLng.Title = ConfigParam.GlossaryData.lbls.options[46].term;
     }
@@ -68,7 +68,7 @@ public partial class SettingsPage : ContentPage
         }
     }
    
-    void bREGregister_Clicked(System.Object sender, System.EventArgs e)
+    void btnUpdate_Clicked(System.Object sender, System.EventArgs e)
     {
         var lng = (OLanguage)pLng.SelectedItem;
         ConfigParam.AppLanguage = lng.Code;

@@ -177,7 +177,7 @@ public class AccountTests(AppFixture app)
         try
         {
             app.Do("pick pLng 1");
-            var screen = app.Do("tap bREGregister");
+            var screen = app.Do("tap btnUpdate");
             Assert.Contains("Label MsgInfo Language changed.", screen);
             Assert.Equal("sr", DbService.GetLng().Code); // the next start loads it
             Assert.Single(DbService.GetLngs(), l => l.IsActive);
@@ -279,7 +279,7 @@ public class AccountTests(AppFixture app)
         app.Settle();
         app.Do("menu Settings");
         app.Do($"pick pLng {index}");
-        app.Do("tap bREGregister");
+        app.Do("tap btnUpdate");
     }
 
     /// <summary>Opens a page built now (as the next start would build it) and returns the screen.</summary>
