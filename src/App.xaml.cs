@@ -122,7 +122,7 @@ namespace CalleTia
                     string s = ConfigParam.Host;
                     wc.BaseAddress = s;
                     wc.Headers.Add("content-type", "application/json");
-                    string A = wc.DownloadString(ConfigParam.WebServieLanguageGetLngs);
+                    string A = wc.DownloadString(ConfigParam.WebServiceLanguageGetLngs);
                     // This will convert the a string in to a dynamic object
                     if (!string.IsNullOrEmpty(A))
                     {

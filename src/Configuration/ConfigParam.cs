@@ -16,7 +16,7 @@ namespace CalleTia.Configuration
         public static string HostData { get; set; } = Host;
 
         public const string AppConfigUpdate = "Config/GetConfig";
-        public const string WebServieLanguageGetLngs = "Language/GetLanguages";
+        public const string WebServiceLanguageGetLngs = "Language/GetLanguages";
         public const string ApiSifarnikOpstineService = "Sifarnik/GetOpstine";
         public const string ApiGetGeolocations = "Geolocation/GetGeolocations";
         public const string ApiLoginService = "User/SignIn";

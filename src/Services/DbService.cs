@@ -608,11 +608,11 @@ namespace CalleTia.Services
                 List<Opstina> _opstine = GetOpstine();
                 if (!string.IsNullOrEmpty(_user.ListaOpstina))
                 {
-                    string[] _opRebro = _user.ListaOpstina.Split(',');
+                    string[] _opstinaIds = _user.ListaOpstina.Split(',');
                     //nadji prosledjene opstine za speed run i dodaj ih listi da bi bile dostuppne na tabu
-                    for (int i = 0; i < _opRebro.Length; i++)
+                    for (int i = 0; i < _opstinaIds.Length; i++)
                     {
-                        string _op = _opRebro[i];
+                        string _op = _opstinaIds[i];
                         _user.ListaOpstinaNiz.Add(_opstine.Where(o => o.Lsg_id == Convert.ToInt32(_op)).FirstOrDefault());
                     }
                 }

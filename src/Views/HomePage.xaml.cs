@@ -204,7 +204,7 @@ public partial class HomePage : ContentPage
     public static ILayer CreateLayerWMS()
     {
         return new TileLayer(
-            CreateTileSource2())
+            CreateLinksTileSource())
         {
             Name = "links"
         };
@@ -217,7 +217,7 @@ public partial class HomePage : ContentPage
             Array.Empty<string>().ToList()), DefaultCache), new WkstNederlandSchema())
         { Name = "Omgevingswarmte (PDOK)" };
     }
-    public static ITileSource CreateTileSource2()
+    public static ITileSource CreateLinksTileSource()
     {
         return new TileSource(new HttpTileProvider(new WmscRequest(new Uri("http://203.0.113.25:8080/geoserver/RenraLia/wms"),
             new WkstNederlandSchema() { Format = "image/png", Srs = "EPSG:32634" },
