@@ -137,6 +137,10 @@ namespace CalleTia
                     FontAttributes = FontAttributes.Bold
                 };
                 indicator.Children.Add(label);
+
+                Grid noHazard = new Grid();
+                noHazard.Add(indicator, 0, 0);
+                hazards.Add(noHazard);
             }
 
 

@@ -363,6 +363,10 @@ public partial class AddTrafficPage : ContentPage
 
             stacklayout.Children.Add(lblheader);
 
+            Grid noHazard = new Grid();
+            noHazard.Add(stacklayout, 0, 0);
+            UnetaHazard.Add(noHazard);
+
         }
 
         return UnetaHazard;

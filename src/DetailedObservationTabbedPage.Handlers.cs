@@ -105,6 +105,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
         string result = string.Empty;
         HttpClient client = new HttpClient();
         HttpResponseMessage httpResponseMessage = await client.GetAsync(requestUri);
+        httpResponseMessage.EnsureSuccessStatusCode();
         result = await httpResponseMessage.Content.ReadAsStringAsync();
         ItemObservation lItemObs = new ItemObservation();
         try
@@ -115,6 +116,7 @@ public partial class DetailedObservationTabbedPage : ContentPage
         {
 
             string lstrMessage = ex.Message;
+            throw;
         }
 
         return lItemObs;

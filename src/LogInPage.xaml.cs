@@ -234,6 +234,12 @@ public partial class LogInPage : global::Microsoft.Maui.Controls.ContentPage
         bLIsignin.Text = ConfigParam.GlossaryDataAuth.sign_in;
         lblNewUser.Text = ConfigParam.GlossaryDataAuth.new_user_q;
         GoToRegister.Text = ConfigParam.GlossaryDataAuth.register;
+        _wrongusername = ConfigParam.GlossaryDataAuth.wrong_user;
+        _notexists = ConfigParam.GlossaryDataAuth.not_exists;
+        _passwordincorrect = ConfigParam.GlossaryDataAuth.pass_incorrect;
+        _account = ConfigParam.GlossaryDataAuth.account;
+        _notactive = ConfigParam.GlossaryDataAuth.not_active;
+        _error403 = ConfigParam.GlossaryDataAuth.error_403;
 
     }
     // event handler for language selection

@@ -159,6 +159,7 @@ namespace CalleTia
             if (string.IsNullOrEmpty(eREGemail.Text))
             {
                 lblErrorEmail.IsVisible = true;
+                lblErrorEmail.Text = ConfigParam.GlossaryDataAuth.email_required;
                 isValid = false;
             }
             if (string.IsNullOrEmpty(eREGusername.Text))
@@ -169,6 +170,7 @@ namespace CalleTia
             if (string.IsNullOrEmpty(eREGpass.Text))
             {
                 lblErrorPassword.IsVisible = true;
+                lblErrorPassword.Text = ConfigParam.GlossaryDataAuth.password_required;
                 isValid = false;
             }
             if (!string.IsNullOrEmpty(eREGemail.Text) && !checkEmail())

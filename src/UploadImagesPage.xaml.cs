@@ -695,7 +695,9 @@ public partial class UploadImagesPage : ContentPage
                 using FileStream localFileStream = File.OpenWrite(localFilePath);
 
                 await sourceStream.CopyToAsync(localFileStream);
+                localFileStream.SetLength(localFileStream.Position);
 
+                ConfigParam.ImagesPaths.Remove(localFilePath);
                 ConfigParam.ImagesPaths.Add(localFilePath);
 
             }
@@ -717,7 +719,9 @@ public partial class UploadImagesPage : ContentPage
             using FileStream localFileStream = File.OpenWrite(localFilePath);
 
             await sourceStream.CopyToAsync(localFileStream);
+            localFileStream.SetLength(localFileStream.Position);
 
+            ConfigParam.ImagesPaths.Remove(localFilePath);
             ConfigParam.ImagesPaths.Add(localFilePath);
 
         }

@@ -494,6 +494,8 @@ namespace CalleTia.Services
                 {                    
                     _db.Update(_geolocation);
                 }
+                else
+                    return statusId;
 
                 //3. sending multimedia via http post method
                 List<Multimedija> _listMM = GetMultimedija(_geolocation.Geolocation_uuid);
@@ -506,9 +508,11 @@ namespace CalleTia.Services
                         FileInfo fileInf = new FileInfo(mmItem.Path);
                         var fileStream = fileInf.Open(FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read);
 
-                        content.Add(new StreamContent(File.OpenRead(mmItem.Path)), "files", Path.GetFileName(mmItem.Path));
+                        content.Add(new StreamContent(fileStream), "files", Path.GetFileName(mmItem.Path));
                     }
                     var response1 = await _client.PostAsync(url, content);                   
+                    if (_listMM.Count > 0 && !response1.IsSuccessStatusCode)
+                        return ((int)response1.StatusCode).ToString();
                 }
             }
 

@@ -70,6 +70,7 @@ public partial class LinksPage : ContentPage
 
         HttpClient httpClient = new HttpClient();
         HttpResponseMessage response = await httpClient.GetAsync(serviceUrl);
+        response.EnsureSuccessStatusCode();
         result = await response.Content.ReadAsStringAsync();
 
         try
@@ -78,6 +79,7 @@ public partial class LinksPage : ContentPage
         }
         catch (Exception ex)
         {
+            throw;
         }
 
         LoadSymbolAllO.IsRunning = false;

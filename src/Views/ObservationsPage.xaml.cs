@@ -69,7 +69,8 @@ public partial class ObservationsPage : ContentPage
         MyObservations.IsVisible = false;
         AllObservations.IsVisible = false;
         ExportObservations.IsVisible = true;
-        if (ExportList.ItemsSource == null)
+        ExportButton.IsVisible = true;
+        if (!ExportList.ItemsSource.Cast<object>().Any())
         {
             ExportButton.IsVisible = false;
         }

@@ -37,11 +37,11 @@ public partial class SettingsPage : ContentPage
     {
         string url = "https://maps.example/data/logo_login.png";
         string directoryPath = Path.Combine(AppContext.BaseDirectory, "Resources", "Tiles");
-        Directory.CreateDirectory(directoryPath);
         string fileName = "slika_test.png";
         string filePath = Path.Combine(directoryPath, fileName);
         try
         {
+            Directory.CreateDirectory(directoryPath);
             using HttpClient httpClient = new HttpClient();
             byte[] fileBytes = await httpClient.GetByteArrayAsync(url);
             File.WriteAllBytes(filePath, fileBytes);

@@ -81,6 +81,10 @@ public class AccountTests(AppFixture app)
         Assert.Contains("Button GoToRegister Registruj se", screen);
         Assert.Equal(FontAttributes.Bold, LoginButton("SRBtn").FontAttributes);
         Assert.Equal(FontAttributes.None, LoginButton("ENBtn").FontAttributes);
+        app.Do("type eLIuser marko");
+        app.Do("type eLIpass Wrong123!");
+        Assert.Contains("ALERT Login: Lozinka nije ispravna. [OK]", app.Do("tap bLIsignin"));
+        app.Do("answer OK");
 
         screen = app.Do("tap ENBtn");
         Assert.Contains("Label lblWelcome Welcome", screen);
@@ -137,6 +141,11 @@ public class AccountTests(AppFixture app)
             Assert.DoesNotContain("lblErrorEmail", screen);
             Assert.DoesNotContain("ALERT", screen);
         }
+        // after a wrong format, an emptied field says it is required
+        Register("ana.example.com", "anarules", "Ana123!");
+        screen = Register("", "anarules", "");
+        Assert.Contains("Label lblErrorEmail E-mail is required", screen);
+        Assert.Contains("Label lblErrorPassword Password is required", screen);
         app.Do("back");
     }
 

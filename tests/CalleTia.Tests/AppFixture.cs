@@ -72,22 +72,43 @@ public sealed class AppFixture : IDisposable
     /// must then show the alert that starts with that text, no running spinner and no exception; returns it and answers OK.</summary>
     public string Offline(Func<string> commands, string alert)
     {
-        var host = Configuration.ConfigParam.Host;
-        Configuration.ConfigParam.Host = "http://127.0.0.1:1/api/";
-        string screen;
-        try
-        {
-            screen = commands();
-        }
-        finally
-        {
-            Configuration.ConfigParam.Host = host;
-        }
+        var screen = OnHost("http://127.0.0.1:1/api/", commands);
         Assert.Contains("ALERT " + alert, screen);
         Assert.DoesNotContain("(running)", screen);
         Assert.DoesNotContain("exception:", screen);
         Do("answer OK");
         return screen;
+    }
+
+    /// <summary>Runs the commands against a web service that answers only the routes that <paramref name="map"/> gives it
+    /// (any other path: 404); returns the screen.</summary>
+    public string Against(Action<WebApplication> map, Func<string> commands)
+    {
+        var other = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        map(other);
+        other.StartAsync().GetAwaiter().GetResult();
+        try
+        {
+            return OnHost(other.Urls.First() + "/api/", commands);
+        }
+        finally
+        {
+            other.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+
+    string OnHost(string url, Func<string> commands)
+    {
+        var host = Configuration.ConfigParam.Host;
+        Configuration.ConfigParam.Host = url;
+        try
+        {
+            return commands();
+        }
+        finally
+        {
+            Configuration.ConfigParam.Host = host;
+        }
     }
 
     public void Dispose() => server.StopAsync().GetAwaiter().GetResult();

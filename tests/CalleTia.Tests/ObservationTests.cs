@@ -1,5 +1,7 @@
 using CalleTia.Configuration;
 using CalleTia.Services;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Xunit;
@@ -18,7 +20,7 @@ public class ObservationTests(AppFixture app)
         + "|tap btnNewHazard|tap Flood|type eFLfloodwaywidth 40|type eFLfringewidth 12|type eFLlvlabovenormal 1.5|type eFLlvlaboveroad 0.3|tap frqImage1|check cbFLtrigger3|tap activitiImage2"
         + "|tap btnNewHazard|tap Flash flood|type eFFwidth 7|type eFFrunout 90|type eFFlvlabovenormal 2|type eFFlvlabovebelowroad 0.5|tap frqImage2|check cbFFtrigger1|check cbFFtrigger3|tap activitiImage3";
 
-    /// <summary>The photo recorded with the observation at that location (one name each: an export keeps its photo open).</summary>
+    /// <summary>The photo recorded with the observation at that location (one name each).</summary>
     static string Photo(string location) => location.Replace(' ', '-') + ".jpg";
 
     /// <summary>Records one observation on the device through the app's screens (from the home page); back on the home page.</summary>
@@ -234,6 +236,41 @@ public class ObservationTests(AppFixture app)
         var server = new HttpClient().GetStringAsync(ConfigParam.Host + "Geolocation/GetGeolocationByID?uuid=" + observation.Geolocation_uuid).Result;
         Assert.Contains($"\"observationUuId\":\"{observation.Observation_uuid}\"", server);
         Assert.Contains($"\"name\":\"{Photo("Obs export spot")}\"", server);
+
+        // with nothing left to export the export tab has no export button, until there is one again
+        app.Do("select ExportList " + string.Join(' ', Enumerable.Range(0, DbService.GeoLocationList().Count(g => !g.OGeolocation.IsExported))));
+        Assert.Contains("ALERT Export data: Data exported successfully. [OK]", app.Do("tap btnExportSelected"));
+        app.Do("answer OK");
+        Assert.DoesNotContain("btnExportSelected", app.Do("tap btnExport"));
+        app.SignedIn();
+        Record("Obs later spot");
+        Assert.Contains("Button btnExportSelected Export selected", Observations("btnExport"));
+    }
+
+    [Fact]
+    public void ExportSaysItFailedWhenTheServerRefusesAnEarlierObservationOrThePhotos()
+    {
+        app.SignedIn();
+        Record("Obs refused spot");
+        Record("Obs photo spot");
+        var upload = StatusCodes.Status200OK;
+        void Map(WebApplication server)
+        {
+            server.MapPost("/api/Geolocation/ExportData", async (HttpRequest request) =>
+                (await new StreamReader(request.Body).ReadToEndAsync()).Contains("Obs refused spot") ? "405" : "200");
+            server.MapPost("/api/Geolocation/UploadImages", () => Results.StatusCode(upload));
+        }
+        const string Failed = "ALERT Export data: Export failed. Please try again. [OK]";
+
+        var screen = Observations("btnExport");
+        app.Do($"select ExportList {Item(screen, "Obs refused spot")} {Item(screen, "Obs photo spot")}");
+        Assert.Contains(Failed, app.Against(Map, () => app.Do("tap btnExportSelected")));
+        app.Do("answer OK");
+        Assert.False(Mine("Obs refused spot").IsExported);
+
+        upload = StatusCodes.Status500InternalServerError;
+        Assert.Contains(Failed, app.Against(Map, () => Export("Obs photo spot")));
+        app.Do("answer OK");
     }
 
     [Fact]
@@ -332,6 +369,11 @@ public class ObservationTests(AppFixture app)
 
         var item = Item(Observations("btnAllObs"), "Golija pass");
         Assert.StartsWith("== DetailedObservationTabbedPage:", app.Offline(() => app.Do($"select AllGeolocationList {item}"), "Error: Connection refused"));
+        app.Do("back");
+        item = Item(Observations("btnAllObs"), "Golija pass");
+        Assert.Contains("ALERT Error: Response status code does not indicate success: 404 (Not Found). Please try again.",
+            app.Against(_ => { }, () => app.Do($"select AllGeolocationList {item}")));
+        app.Do("answer OK");
     }
 
     // A new observation at a server observation's place, with the traffic and infrastructure steps skipped: saved, exported and read back from the server

@@ -130,10 +130,12 @@ public class RecordTests(AppFixture app)
     public void TrafficIsChosenByImagesWithAlternativeRoutesAndGoesToInfrastructure()
     {
         NewObservation("Traffic spot");
-        Assert.StartsWith("== AddTrafficPage: Traffic ==", app.Do("tap btnSkip"));
+        var screen = app.Do("tap btnSkip");
+        Assert.StartsWith("== AddTrafficPage: Traffic ==", screen);
+        Assert.Contains("Label - There is no hazards.", screen);
         app.Do("tap functionImage2");
         app.Do("tap controlImage3");
-        var screen = app.Do("tap flowImage2");
+        screen = app.Do("tap flowImage2");
         Assert.Contains("Image functionImage2 tr_check.png", screen);
         Assert.Contains("Image controlImage3 tr_check.png", screen);
         Assert.Contains("Image flowImage2 tr_check.png", screen);
@@ -153,6 +155,7 @@ public class RecordTests(AppFixture app)
         app.Do("tap btnSkip");
         var screen = app.Do("tap btnSkip");
         Assert.StartsWith("== AddInfrastructurePage: Infrastructure ==", screen);
+        Assert.Contains("Label - No hazard added", screen);
         Assert.DoesNotContain("eINFapshaltlayers", screen);
         Assert.Contains("Entry eINFapshaltlayers \"\"", app.Do("check cbINFroad1"));
         Assert.Contains("Entry eINFbridgelength \"\"", app.Do("check cbINFstructure3"));
@@ -198,6 +201,12 @@ public class RecordTests(AppFixture app)
         app.Do("tap btnUpload");
         screen = app.Do("answer " + photos[1]);
         Assert.Contains("Image - " + copies[1], screen);
+        // a smaller photo of the same name replaces the copy whole, and is listed once
+        var smaller = Path.Combine(Directory.CreateDirectory(Path.Combine(app.DataFolder, "other")).FullName, Path.GetFileName(photos[1]));
+        File.WriteAllBytes(smaller, [0xFF, 0xD8, 0xFF, 0xD9]);
+        app.Do("tap btnUpload");
+        app.Do("answer " + smaller);
+        Assert.Equal(File.ReadAllBytes(smaller), File.ReadAllBytes(copies[1]));
 
         Assert.Contains("ALERT Observation saved:", app.Do("tap btnSubmitObservation"));
         screen = app.Do("answer OK");
