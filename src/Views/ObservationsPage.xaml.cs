@@ -136,6 +136,7 @@ public partial class ObservationsPage : ContentPage
         var _urllist = ConfigParam.Host + ConfigParam.ApiGetGeolocations;
         var _client = new HttpClient();
         var response = await _client.GetAsync(_urllist);
+        response.EnsureSuccessStatusCode();
         string result = await response.Content.ReadAsStringAsync();
         List<HelpItemObservation> results = JsonConvert.DeserializeObject<List<HelpItemObservation>>(result);
         LoadSymbolAllO.IsRunning = false;

@@ -366,6 +366,9 @@ public class ObservationTests(AppFixture app)
     {
         app.SignedIn();
         Assert.Contains("Please try again. [OK]", app.Offline(() => Observations("btnAllObs"), "Error: Connection refused"));
+        Assert.Contains("ALERT Error: Response status code does not indicate success: 404 (Not Found). Please try again.",
+            app.Against(_ => { }, () => Observations("btnAllObs")));
+        app.Do("answer OK");
 
         var item = Item(Observations("btnAllObs"), "Golija pass");
         Assert.StartsWith("== DetailedObservationTabbedPage:", app.Offline(() => app.Do($"select AllGeolocationList {item}"), "Error: Connection refused"));
