@@ -69,27 +69,19 @@ public sealed class AppFixture : IDisposable
     }
 
     /// <summary>Runs the commands with the web service out of reach (ConfigParam.Host on a closed local port). The screen
-    /// must then show the alert that starts with that text, no running spinner and no exception; returns it and answers OK.</summary>
-    public string Offline(Func<string> commands, string alert)
-    {
-        var screen = OnHost("http://127.0.0.1:1/api/", commands);
-        Assert.Contains("ALERT " + alert, screen);
-        Assert.DoesNotContain("(running)", screen);
-        Assert.DoesNotContain("exception:", screen);
-        Do("answer OK");
-        return screen;
-    }
+    /// must then show the alert that starts with that text and no exception, and once it is answered OK no running spinner; returns it.</summary>
+    public string Offline(Func<string> commands, string alert) => OnHost("http://127.0.0.1:1/api/", commands, alert);
 
-    /// <summary>Runs the commands against a web service that answers only the routes that <paramref name="map"/> gives it
-    /// (any other path: 404); returns the screen.</summary>
-    public string Against(Action<WebApplication> map, Func<string> commands)
+    /// <summary>As <see cref="Offline"/>, against a web service that answers only the routes that <paramref name="map"/> gives it
+    /// (any other path: 404).</summary>
+    public string Against(Action<WebApplication> map, Func<string> commands, string alert)
     {
         var other = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
         map(other);
         other.StartAsync().GetAwaiter().GetResult();
         try
         {
-            return OnHost(other.Urls.First() + "/api/", commands);
+            return OnHost(other.Urls.First() + "/api/", commands, alert);
         }
         finally
         {
@@ -97,18 +89,23 @@ public sealed class AppFixture : IDisposable
         }
     }
 
-    string OnHost(string url, Func<string> commands)
+    string OnHost(string url, Func<string> commands, string alert)
     {
         var host = Configuration.ConfigParam.Host;
         Configuration.ConfigParam.Host = url;
+        string screen;
         try
         {
-            return commands();
+            screen = commands();
         }
         finally
         {
             Configuration.ConfigParam.Host = host;
         }
+        Assert.Contains("ALERT " + alert, screen);
+        Assert.DoesNotContain("exception:", screen);
+        Assert.DoesNotContain("(running)", Do("answer OK"));
+        return screen;
     }
 
     public void Dispose() => server.StopAsync().GetAwaiter().GetResult();

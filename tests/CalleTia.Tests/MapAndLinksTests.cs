@@ -129,12 +129,8 @@ public class MapAndLinksTests(AppFixture app)
         app.Do("type eName");
         Assert.Contains("Please try again. [OK]", app.Offline(() => app.Do("tap btnSearch"), "Error: Connection refused"));
         // an error status, and a body that is no list of links
-        Assert.Contains("ALERT Error: Response status code does not indicate success: 404 (Not Found). Please try again.",
-            app.Against(_ => { }, () => app.Do("tap btnSearch")));
-        app.Do("answer OK");
-        Assert.Contains("ALERT Error: Unexpected character",
-            app.Against(s => s.MapGet("/api/Geolocation/GetLinks", () => "Server error"), () => app.Do("tap btnSearch")));
-        app.Do("answer OK");
+        app.Against(_ => { }, () => app.Do("tap btnSearch"), "Error: Response status code does not indicate success: 404 (Not Found). Please try again.");
+        app.Against(s => s.MapGet("/api/Geolocation/GetLinks", () => "Server error"), () => app.Do("tap btnSearch"), "Error: Unexpected character");
 
         app.Do("tap btnSearch");
         Assert.StartsWith("== DetailedLinksPage:", app.Offline(() => app.Do("select CLinksList 1"), "Error: Please try again. [OK]"));

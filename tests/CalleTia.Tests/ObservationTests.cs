@@ -260,17 +260,15 @@ public class ObservationTests(AppFixture app)
                 (await new StreamReader(request.Body).ReadToEndAsync()).Contains("Obs refused spot") ? "405" : "200");
             server.MapPost("/api/Geolocation/UploadImages", () => Results.StatusCode(upload));
         }
-        const string Failed = "ALERT Export data: Export failed. Please try again. [OK]";
+        const string Failed = "Export data: Export failed. Please try again. [OK]";
 
         var screen = Observations("btnExport");
         app.Do($"select ExportList {Item(screen, "Obs refused spot")} {Item(screen, "Obs photo spot")}");
-        Assert.Contains(Failed, app.Against(Map, () => app.Do("tap btnExportSelected")));
-        app.Do("answer OK");
+        app.Against(Map, () => app.Do("tap btnExportSelected"), Failed);
         Assert.False(Mine("Obs refused spot").IsExported);
 
         upload = StatusCodes.Status500InternalServerError;
-        Assert.Contains(Failed, app.Against(Map, () => Export("Obs photo spot")));
-        app.Do("answer OK");
+        app.Against(Map, () => Export("Obs photo spot"), Failed);
     }
 
     [Fact]
@@ -366,17 +364,13 @@ public class ObservationTests(AppFixture app)
     {
         app.SignedIn();
         Assert.Contains("Please try again. [OK]", app.Offline(() => Observations("btnAllObs"), "Error: Connection refused"));
-        Assert.Contains("ALERT Error: Response status code does not indicate success: 404 (Not Found). Please try again.",
-            app.Against(_ => { }, () => Observations("btnAllObs")));
-        app.Do("answer OK");
+        app.Against(_ => { }, () => Observations("btnAllObs"), "Error: Response status code does not indicate success: 404 (Not Found). Please try again.");
 
         var item = Item(Observations("btnAllObs"), "Golija pass");
         Assert.StartsWith("== DetailedObservationTabbedPage:", app.Offline(() => app.Do($"select AllGeolocationList {item}"), "Error: Connection refused"));
         app.Do("back");
         item = Item(Observations("btnAllObs"), "Golija pass");
-        Assert.Contains("ALERT Error: Response status code does not indicate success: 404 (Not Found). Please try again.",
-            app.Against(_ => { }, () => app.Do($"select AllGeolocationList {item}")));
-        app.Do("answer OK");
+        app.Against(_ => { }, () => app.Do($"select AllGeolocationList {item}"), "Error: Response status code does not indicate success: 404 (Not Found). Please try again.");
     }
 
     // A new observation at a server observation's place, with the traffic and infrastructure steps skipped: saved, exported and read back from the server
